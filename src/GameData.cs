@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class GameData : MonoBehaviour {
+    public int[] stations;
+    public int time;
+    public int weather;
+
+    public int tier;
+    public int engine_id;
+    public int compartment_id;
+
+    public int starting_station;
+    public int ending_station;
+
+    public int number_of_stations;
+
+    /// <summary>
+    /// Holds one less than the count shown in the coach menu.
+    /// </summary>
+    public int number_of_cars; //Number of cars
+}
