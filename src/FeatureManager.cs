@@ -8,11 +8,11 @@ public class FeatureManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Because exceptionFlag starts true, this returns at once unless something sets the flag to
-	/// false first. Once it runs, it clears the flag so the toast shows at most once.
+	/// Shows the toast and sends the report for the first exception only: it clears the flag as it
+	/// runs.
 	/// </summary>
 	public static void handleException(string s){
-		if(exceptionFlag)
+		if(!exceptionFlag)
 			return;
 		exceptionFlag = false;
 		AndroidToast.ShowToastNotification("An exception has been encountered. Please help us resolve it by sending the mail.", 5);
@@ -20,10 +20,10 @@ public class FeatureManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// a is 1 for suggestions and 2 for issue reports; any other value opens a mail with an empty
-	/// subject and body.
+	/// a is 1 for suggestions and 2 for issue reports, whose body carries exception; any other
+	/// value opens a mail with an empty subject and body.
 	/// </summary>
-	public static void SendEmail(int a){
+	public static void SendEmail(int a, string exception = ""){
 		string email = "support@games.example";
 		string subject = string.Empty;
 		string body = string.Empty;
@@ -37,12 +37,13 @@ public class FeatureManager : MonoBehaviour {
 							   + "\nGraphics Device Name: " + SystemInfo.graphicsDeviceName
 							   + "\nGraphics Memory Size: " + SystemInfo.graphicsMemorySize
 							   + "\nSystem Memory Size: " + SystemInfo.systemMemorySize
-							   + "\nProcessor Type: " + SystemInfo.processorType + "\n\n\n\n\n\n");
+							   + "\nProcessor Type: " + SystemInfo.processorType + "\n\n" + exception + "\n\n\n\n\n\n");
 		}
 		Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
 	}
 
 	public static void SendEmail(string s){
+		SendEmail(2, s);
 	}
 
 	/// <summary>

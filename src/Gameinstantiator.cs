@@ -28,6 +28,8 @@ public class Gameinstantiator : MonoBehaviour {
 		Game.tierData = myTierData.GetComponent<TierData>();
 		Game.trackSetData = GameObject.Find("TrackSet").GetComponent<TrackSetData>();
 		Game.trackSet = GameObject.Find("TrackSet").gameObject.GetComponent<TrackSet>();
+		Game.trainManager = GameObject.Find("TrainManager").GetComponent<TrainManager>();
+		Game.trainSpawner = GameObject.Find("TrainSpawner").GetComponent<TrainSpawner>();
 
 		// advanced0 0 hides the medium terrain, and 2 adds the high-detail terrains one per frame.
 		if(PlayerPrefs.GetInt("advanced0") == 0){

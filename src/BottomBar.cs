@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BottomBar : MonoBehaviour {
+	public GameObject select;
+	public Text bottomBarText;
+}

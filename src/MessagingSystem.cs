@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MessagingSystem : MonoBehaviour {
+	public Text message;
+
+	public void init() {
+		message.text = "";
+	}
+
+	/// <summary>
+	/// Tells whether the route to the next station was found; the game is ready then, so the
+	/// loading view kept through the load is removed.
+	/// </summary>
+	public void PathFound(bool found) {
+		message.text = found ? "Route to the next station found" : "No route to the next station";
+		Debug.Log(message.text);
+		Game.loadingScreenMenu.GetComponent<LoadingScreen>().ClearScreen();
+	}
+}
