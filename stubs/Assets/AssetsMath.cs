@@ -62,7 +62,7 @@ static class AssetsMath
 	public static float Repeat360(float a)
 	{
 		float r = a % 360f;
-		return r < 0f ? r + 360f : r;
+		return r < 0f ? r + 360f : r + 0f; // + 0f turns -0 into 0
 	}
 
 	/// <summary>Turns t to face the point, keeping its position; nothing when the point is where t is.</summary>
