@@ -43,6 +43,9 @@ public class TrainController : MonoBehaviour {
 	/// the distance it moved.
 	/// </summary>
 	public void MyUpdate(bool isActive = true) {
+		// CrashManager disables the controller: the wrecked train no longer runs on the track.
+		if (!enabled)
+			return;
 		TrackItem own = GetComponent<TrackItem>();
 		if (is_connecting_spline)
 			mysplinewalkerdistance.Speed = connecting_spline_direction == Direction.forward ? Mathf.Abs(current_speed) : -Mathf.Abs(current_speed);
