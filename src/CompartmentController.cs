@@ -155,6 +155,7 @@ public class CompartmentController : MonoBehaviour
     {
         try
         {
+            current_position = mysplinewalkerdistance.Distance;
             if (is_connecting_spline)
             {
                 if (connecting_spline_direction == Direction.forward)
@@ -182,7 +183,7 @@ public class CompartmentController : MonoBehaviour
                     }
                 }
             }
-            else
+            if (!is_connecting_spline)
             {
                 if (direction == Direction.forward)
                 {
@@ -313,6 +314,7 @@ public class CompartmentController : MonoBehaviour
                 }
 
                 current_position = mysplinewalkerdistance.Distance;
+                Drive(current_speed);
 
             }
 

@@ -40,9 +40,12 @@ public class TrackItem : MonoBehaviour {
 		reservationsChanged();
 	}
 
+	/// <summary>
+	/// Releases the train's reservation whatever next it led to: a train holds one at most, and by
+	/// the time its last carriage passes a crossover end the item after it may be off the route.
+	/// </summary>
 	public void removeSubscription(TrackItem train, TrackItem next) {
-		if (subscriptions.RemoveAll(s => s.train == train && s.next == next) > 0)
-			reservationsChanged();
+		removeSubscriptions(train);
 	}
 
 	/// <summary>

@@ -39,7 +39,8 @@ public class TrackManager {
 	}
 
 	/// <summary>
-	/// Removes every reservation the train holds and drops its route, so a new search may start.
+	/// Removes every reservation the train holds and drops its route, and asks every train to refresh:
+	/// this one to search anew, the others because the freed items may unblock them.
 	/// </summary>
 	public void unsubscribeAll(TrainController train) {
 		TrackItem trainItem = train.GetComponent<TrackItem>();
@@ -50,6 +51,7 @@ public class TrackManager {
 		}
 		train.pathFinder.selected_path = null;
 		train.pathFinder.isPossibilitiesFound = false;
+		refreshAllTrains();
 	}
 
 	public void refreshAllTrains() {

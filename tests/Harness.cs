@@ -31,6 +31,8 @@ public static class Harness {
 		Game.gameData = new GameObject("GameData").AddComponent<GameData>();
 		Game.trackSet = GameObject.Find("TrackSet").GetComponent<TrackSet>();
 		Game.trainManager = GameObject.Find("TrainManager").GetComponent<TrainManager>();
+		Game.inputController = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("InputController"))).GetComponent<InputController>();
+		Game.stationIDs = GameObject.Find("TrackSet").GetComponent<TrackSetData>().stationIDs;
 		Game.total_val = 0;
 		Game.isInitialised = true;
 		Host.Frame();

@@ -1,0 +1,232 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TrackTests {
+	static TrackItem I(string name) { return GameObject.Find(name).GetComponent<TrackItem>(); }
+	static TrackItem End(int crossover, string end) { return GameObject.Find("Crossover" + crossover).transform.FindChild(end).GetComponent<TrackItem>(); }
+	static ConnectingTrack C2 { get { return GameObject.Find("Crossover2").GetComponent<ConnectingTrack>(); } }
+	static TrackItem Me(TrainController t) { return t.GetComponent<TrackItem>(); }
+	static string Aspects() { return string.Concat(new[] { 1, 2, 3 }.Select(i => GameObject.Find("SignalA" + i).GetComponent<SignalController>().state.ToString()[0])); }
+
+	static void Refresh(float seconds = 5) {
+		GameController.trackManager.refreshAllTrains();
+		Host.Run(seconds);
+	}
+
+	static void Drive(TrainController t, float speed, float seconds) {
+		for (float s = 0; s < seconds; s += Time.deltaTime) {
+			t.current_speed = speed;
+			t.MyUpdate(true);
+			Host.Frame();
+		}
+	}
+
+	// A train built at station 4's forward platform and turned round, bound for 3.
+	static TrainController Turned() {
+		GameObject train = new GameObject("turned");
+		GameObject engine = Game.trainManager.indianTrainGeneratingOnepoint(0, new[] { 0, 0, 0 }, 3, I("Station4A"), train);
+		engine.transform.parent = train.transform;
+		Host.Frame();
+		Game.trainManager.SwappingTrainOnepoint(engine.GetComponent<TrackItem>());
+		TrainController t = engine.GetComponent<TrainController>();
+		t.target_station = 3;
+		t.MyUpdate(true);
+		return t;
+	}
+
+	static List<SplineWalkerDistance> Markers(TrackItem item) {
+		List<SplineWalkerDistance> markers = new List<SplineWalkerDistance>();
+		for (; item != null; item = item.trackItemType == TrackItemType.Train ? item.GetComponent<TrainController>().connected_items[1] : item.GetComponent<CompartmentController>().connected_items[1])
+			markers.Add(item.GetComponent<SplineWalkerDistance>());
+		return markers;
+	}
+
+	static List<TrackItem> Path(TrainController t) { return t.pathFinder.selected_path.path; }
+
+	// Job: a route to the target platform, straight on or over a crossover.
+	[Fact]
+	public void RouteEndsAtTargetPlatformFacingTheTrain() {
+		Harness.Track();
+		TrainController straight = Harness.Spawn(1, 3), turned = Turned();
+		Refresh();
+		Assert.Same(I("Station3A"), Path(straight).Last());
+		Assert.Equal(straight.direction, Path(straight).Last().GetComponent<StationController>().direction);
+		List<TrackItem> over = Path(turned);
+		Assert.Same(I("Station3B"), over.Last());
+		Assert.Equal(Direction.backward, turned.direction);
+		Assert.Equal(over.IndexOf(End(2, "CP000")) + 1, over.IndexOf(End(2, "CP001")));
+	}
+
+	// Job: reservations set the aspects and the crossover.
+	[Fact]
+	public void AspectsStepDownInFrontOfAnotherTrainsReservation() {
+		Harness.Track();
+		TrackItem other = Me(Harness.Spawn(2, 1));
+		TrainController t = Harness.Spawn(1, 4);
+		Refresh();
+		Assert.Equal("GGG", Aspects());
+		End(2, "CP000").subscribe(other, End(2, "CP001"));
+		Assert.False(C2.switchTracks);
+		GameController.trackManager.unsubscribeAll(t);
+		Assert.True(C2.switchTracks);
+		Refresh();
+		Assert.Same(I("Station4A"), Path(t).Last());
+		Assert.Equal("GYR", Aspects());
+		End(2, "CP000").removeSubscription(other, End(2, "CP001"));
+		I("SignalA3").subscribe(other, null);
+		GameController.trackManager.unsubscribeAll(t);
+		Refresh();
+		Assert.Equal("YR", Aspects().Substring(0, 2));
+		I("Station4A").subscribe(other, null);
+		GameController.trackManager.unsubscribeAll(t);
+		t.MyUpdate(true);
+		Refresh();
+		Assert.Null(t.pathFinder.selected_path);
+		Assert.Equal(SignalState.Red, I("SignalA1").GetComponent<SignalController>().state);
+	}
+
+	// Job: passing a signal releases it and lets the train behind go.
+	[Fact]
+	public void PassingASignalReleasesItForTheTrainBehind() {
+		Harness.Track();
+		TrainController front = Harness.Spawn(2, 3), behind = Harness.Spawn(1, 2);
+		behind.MyUpdate(true);
+		Refresh();
+		Assert.Null(behind.pathFinder.selected_path);
+		Assert.Equal('R', Aspects()[0]);
+		Drive(front, 40, 9.5f);
+		Assert.Equal(0, I("SignalA2").getSubscribedNumber());
+		Assert.DoesNotContain(I("SignalA2"), Path(front));
+		Drive(front, 40, 4);
+		Host.Run(4);
+		Assert.Same(I("Station2A"), Path(behind).Last());
+		Assert.Equal('G', Aspects()[0]);
+	}
+
+	// Job: trains built on the platform's spline, markers spaced by the bodies.
+	[Fact]
+	public void TrainsAreBuiltAsChainsOfMarkers() {
+		Harness.Track();
+		TrainController t = Harness.Spawn(2, 3, engine: 2, coach: 1, coaches: 2);
+		Host.Frame();
+		List<SplineWalkerDistance> m = Markers(Me(t));
+		Assert.Equal(new float[] { 902, 880, 865, 850, 835 }, m.Select(w => w.Distance));
+		Assert.All(m, w => Assert.Same(GameObject.Find("TrackA").GetComponent<CurvySpline>(), w.Spline));
+		string[] bodies = { "Train3_new(Clone)", "TrainGoods_c(Clone)", "TrainGoods_c(Clone)", "TrainGoods-End_c(Clone)" };
+		PhysicalPosition[] placed = t.transform.parent.GetComponentsInChildren<PhysicalPosition>();
+		Assert.Equal(bodies, placed.Select(p => p.name));
+		for (int i = 0; i < placed.Length; i++)
+			Assert.Equal((m[i].Distance + m[i + 1].Distance) / 2, placed[i].transform.position.x, 3);
+
+		GameObject two = new GameObject("two");
+		m = Markers(Game.trainManager.indianTrainGeneratingTwopoint(2, new[] { 1, 1 }, 2, I("Station2A"), two).GetComponent<TrackItem>());
+		float[] gaps = m.Zip(m.Skip(1), (a, b) => a.InitialDistance - b.InitialDistance).ToArray();
+		Assert.Equal(new[] { 22 * 0.8f, 2.2f + 1.5f, 15 * 0.8f, 1.5f + 1.5f, 15 * 0.8f }, gaps, new FloatEq());
+	}
+
+	class FloatEq : IEqualityComparer<float> {
+		public bool Equals(float a, float b) { return Mathf.Abs(a - b) < 0.001f; }
+		public int GetHashCode(float f) { return 0; }
+	}
+
+	// Job: carriages follow the engine over a set crossover, or straight on.
+	[Theory, InlineData(true), InlineData(false)]
+	public void CarriagesFollowTheSwitch(bool routed) {
+		Harness.Track();
+		TrainController t = Turned();
+		if (routed)
+			Refresh();
+		Assert.Equal(routed, C2.switchTracks);
+		Drive(t, -16.4f, 20);
+		List<SplineWalkerDistance> m = Markers(Me(t));
+		Assert.All(m, w => Assert.Equal(routed ? "TrackB" : "TrackA", w.Spline.name));
+		Assert.All(m.Zip(m.Skip(1), (a, b) => b.Distance - a.Distance), gap => Assert.Equal(20, gap, 2));
+		Assert.Equal(0, End(2, "CP000").getSubscribedNumber() + End(2, "CP001").getSubscribedNumber());
+	}
+
+	// Job: the AI drives, stops for red and at its target, then turns back.
+	[Fact]
+	public void AITrainRunsStopsAndTurnsBack() {
+		Harness.Track();
+		TrackItem other = Me(Harness.Spawn(2, 1));
+		End(2, "CP000").subscribe(other, End(2, "CP001"));
+		TrainController t = Harness.Spawn(2, 4, ai: true);
+		AITrainManager ai = t.GetComponent<AITrainManager>();
+		Refresh(45);
+		Assert.Equal(16.4f, t.current_speed, 0.2f);
+		Host.Run(50);
+		Assert.Equal(0, t.current_speed);
+		Assert.InRange(1950 - t.current_position, 0, 50);
+		End(2, "CP000").removeSubscription(other, End(2, "CP001"));
+		Refresh(5);
+		Assert.True(t.current_speed > 0);
+		float position = 0, speed = 0;
+		for (int f = 0; f < 30 * 90 && t.target_station == 4; f++) {
+			position = t.current_position;
+			speed = t.current_speed;
+			Host.Frame();
+		}
+		Assert.InRange(2300 - position, 0, 50);
+		Assert.InRange(speed, 0, 1);
+		Assert.Equal(new[] { 3, 4 }, new[] { t.target_station, ai.current_station });
+		Assert.Equal(Direction.backward, t.direction);
+		float turned = t.GetComponent<SplineWalkerDistance>().Distance;
+		Host.Run(20);
+		Assert.True(t.current_speed < 0);
+		Assert.True(t.current_position < turned - 10);
+	}
+
+	// Rule: reservations are first come first served, one per train; the switch follows the first.
+	[Fact]
+	public void ReservationsAreFirstComeFirstServed() {
+		Harness.Track();
+		TrackItem x = Me(Harness.Spawn(1, 3)), y = Me(Harness.Spawn(2, 1));
+		TrackItem cp0 = End(2, "CP000"), cp1 = End(2, "CP001");
+		cp0.subscribe(x, cp1);
+		cp0.subscribe(y, I("Station4A"));
+		cp0.subscribe(x, I("Station4A"));
+		Assert.Equal(2, cp0.getSubscribedNumber());
+		Assert.Same(cp1, cp0.getSubscribedNext(x));
+		Assert.True(C2.switchTracks);
+		Assert.True(C2.getSwitchState(x));
+		Assert.False(C2.getSwitchState(y));
+		Assert.False(C2.compareWithFirstElement(y, cp0));
+		Assert.True(C2.compareWithFirstElement(x, cp0));
+		Assert.True(C2.compareWithFirstElement(y, cp1));
+		cp0.removeSubscription(x, null);
+		Assert.Same(y, cp0.getSubscribedItem(0));
+		Assert.False(C2.switchTracks);
+	}
+
+	// Rule: a platform is offered only when free and leading to the target.
+	[Fact]
+	public void GetStationSkipsOccupiedPlatformsAndNeedsARoute() {
+		Harness.Track();
+		Assert.Same(I("Station2A"), Game.trackSet.getStation(2, 3));
+		Assert.Same(I("Station2B"), Game.trackSet.getStation(2, 1));
+		Assert.Null(Game.trackSet.getStation(4, 4));
+		Harness.Spawn(2, 3);
+		Assert.Null(Game.trackSet.getStation(2, 3));
+		Assert.Same(I("Station2B"), Game.trackSet.getStation(2, 1));
+	}
+
+	// Rule: distances along the route, over a crossover too; unsubscribeAll drops the route.
+	[Fact]
+	public void RouteDistancesAndUnsubscribeAll() {
+		Harness.Track();
+		TrainController straight = Harness.Spawn(1, 3), turned = Turned();
+		Refresh();
+		Assert.Equal(1398, straight.pathFinder.getDistanceToStation(), 2);
+		Assert.Equal(348, straight.pathFinder.getDistanceToSignal(), 2);
+		float over = C2.spline.Length;
+		Assert.Equal(152 + over + 420, turned.pathFinder.getDistanceToStation(), 2);
+		Assert.Equal(152 + over + 20, turned.pathFinder.getDistanceToSignal(), 2);
+		GameController.trackManager.unsubscribeAll(turned);
+		Assert.Null(turned.pathFinder.selected_path);
+		Assert.False(turned.pathFinder.isPossibilitiesFound);
+		Assert.All(new[] { End(2, "CP000"), End(2, "CP001"), I("SignalB3"), I("Station3B") }, i => Assert.Equal(0, i.getSubscribedNumber()));
+		Assert.Equal(1, I("Station3A").getSubscribedNumber());
+	}
+}
