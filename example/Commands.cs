@@ -83,9 +83,7 @@ public static class Commands {
 		object[] values = new object[args.Length];
 		for (int i = 0; i < args.Length; i++)
 			values[i] = Convert(args[i], ps[i].ParameterType);
-		object result = method.Invoke(component, values);
-		if (result is IEnumerator routine)
-			((MonoBehaviour)component).StartCoroutine(routine);
+		method.Invoke(component, values);
 	}
 
 	static object Convert(string word, Type type) {

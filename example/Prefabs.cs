@@ -38,18 +38,18 @@ public static class Prefabs {
 		inputController.signal_mat = new[] { Mat("SignalRed"), Mat("SignalYellow"), Mat("SignalGreen") };
 		GameObject messages = Obj("MessagingSystem", input);
 		messages.AddComponent<MessagingSystem>().message = messages.AddComponent<Text>();
-		Resource("InputController", input);
+		Host.RegisterResource("InputController", input);
 
 		GameObject renderCam = Obj("RenderTrainCam");
 		renderCam.AddComponent<RenderCamScript>();
 		GameObject camera = Obj("Camera", renderCam);
 		Obj("RenderCamTarget", camera);
 		Obj("RenderCamText", Obj("renderTop", camera)).AddComponent<TextMesh>();
-		Resource("RenderTrainCam", renderCam);
+		Host.RegisterResource("RenderTrainCam", renderCam);
 
 		GameObject gameScript = Obj("GameScript");
 		gameScript.AddComponent<Game>();
-		Resource("GameScript", gameScript);
+		Host.RegisterResource("GameScript", gameScript);
 
 		GameObject sound = Obj("trainsoundmanager");
 		TrainSoundManager soundManager = sound.AddComponent<TrainSoundManager>();
@@ -59,17 +59,17 @@ public static class Prefabs {
 		soundManager.hornManger.hornSounds = new AudioSource[4];
 		for (int i = 0; i < 4; i++)
 			soundManager.hornManger.hornSounds[i] = horns.AddComponent<AudioSource>();
-		Resource("trainsoundmanager", sound);
+		Host.RegisterResource("trainsoundmanager", sound);
 
 		GameObject weather = Obj("WeatherInitialiser");
 		weather.AddComponent<WeatherInitialiser>();
-		Resource("Asset1/WeatherInitialiser", weather);
+		Host.RegisterResource("Asset1/WeatherInitialiser", weather);
 
 		GameObject uiSound = Obj("UISoundObject");
 		uiSound.AddComponent<UISoundManager>();
 		for (int i = 0; i < 6; i++)
 			uiSound.AddComponent<AudioSource>();
-		Resource("Asset1/UISoundObject", uiSound);
+		Host.RegisterResource("Asset1/UISoundObject", uiSound);
 
 		GameObject mainCamera = Obj("Main Camera");
 		mainCamera.tag = "MainCamera";
@@ -78,13 +78,9 @@ public static class Prefabs {
 		mainCamera.AddComponent<SmoothLookAt>();
 		mainCamera.AddComponent<MouseOrbit>();
 		mainCamera.AddComponent<CamRotate>();
-		Resource("Asset1/Main Camera", mainCamera);
+		Host.RegisterResource("Asset1/Main Camera", mainCamera);
 
-		Resource("Asset1/Sky", Obj("Sky"));
-	}
-
-	static void Resource(string path, GameObject go) {
-		Host.RegisterResource(path, go);
+		Host.RegisterResource("Asset1/Sky", Obj("Sky"));
 	}
 
 	static GameObject EngineBody(string name, float length) {

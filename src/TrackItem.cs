@@ -45,13 +45,6 @@ public class TrackItem : MonoBehaviour {
 	/// the time its last carriage passes a crossover end the item after it may be off the route.
 	/// </summary>
 	public void removeSubscription(TrackItem train, TrackItem next) {
-		removeSubscriptions(train);
-	}
-
-	/// <summary>
-	/// Drops every reservation of the train, whatever item it leads to.
-	/// </summary>
-	public void removeSubscriptions(TrackItem train) {
 		if (subscriptions.RemoveAll(s => s.train == train) > 0)
 			reservationsChanged();
 	}

@@ -46,7 +46,7 @@ public class TrackManager {
 		TrackItem trainItem = train.GetComponent<TrackItem>();
 		for (int i = 0; i < tracks.Count; i++) {
 			foreach (TrackItem item in tracks[i].track_items.ToArray()) {
-				item.removeSubscriptions(trainItem);
+				item.removeSubscription(trainItem, null);
 			}
 		}
 		train.pathFinder.selected_path = null;

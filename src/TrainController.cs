@@ -61,10 +61,8 @@ public class TrainController : MonoBehaviour {
 				changedTrack(Direction.backward, -current_position);
 		} else {
 			for (int k = 0; k < 4 && !is_connecting_spline; k++) {
-				if (is_item_exist[k] && isPassed(track_item[k])) {
+				if (is_item_exist[k] && distanceAhead(track_item[k]) < 0) {
 					TrackItem item = track_item[k];
-					is_item_exist[k] = false;
-					track_item[k] = null;
 					own.track_position = current_position;
 					GameController.trackManager.removeTrackItem(own);
 					GameController.trackManager.AddTrackItem(own);
@@ -91,10 +89,13 @@ public class TrainController : MonoBehaviour {
 		}
 	}
 
-	bool isPassed(TrackItem item) {
+	/// <summary>
+	/// How far the item lies ahead in the direction of travel; negative once passed.
+	/// </summary>
+	float distanceAhead(TrackItem item) {
 		if (direction == Direction.forward)
-			return current_position > item.track_position;
-		return current_position < item.track_position;
+			return item.track_position - current_position;
+		return current_position - item.track_position;
 	}
 
 	/// <summary>
@@ -145,38 +146,31 @@ public class TrainController : MonoBehaviour {
 	/// Finds the nearest item ahead on the current track of each kind.
 	/// </summary>
 	void detectNextTrackItems() {
-		for (int k = 0; k < 4; k++) {
-			is_item_exist[k] = false;
-			track_item[k] = null;
-		}
+		clearSlots();
 		if (is_connecting_spline)
 			return;
 		TrackType tt = current_track.GetComponent<TrackType>();
-		if (tt == null)
-			return;
 		for (int j = 0; j < tt.track_items.Count; j++) {
 			TrackItem item = tt.track_items[j];
 			int k = (int)item.trackItemType;
-			if (k > 3 || !isAhead(item))
+			if (k > 3 || distanceAhead(item) <= 0)
 				continue;
-			if (!is_item_exist[k] || Mathf.Abs(item.track_position - current_position) < Mathf.Abs(track_item[k].track_position - current_position)) {
+			if (!is_item_exist[k] || distanceAhead(item) < distanceAhead(track_item[k])) {
 				track_item[k] = item;
 				is_item_exist[k] = true;
 			}
 		}
 	}
 
-	bool isAhead(TrackItem item) {
-		if (direction == Direction.forward)
-			return item.track_position > current_position;
-		return item.track_position < current_position;
-	}
-
-	public void FlushNextTrackItems() {
+	void clearSlots() {
 		for (int k = 0; k < 4; k++) {
 			is_item_exist[k] = false;
 			track_item[k] = null;
 		}
+	}
+
+	public void FlushNextTrackItems() {
+		clearSlots();
 		if (connected_items[1] != null)
 			connected_items[1].GetComponent<CompartmentController>().flushValues();
 	}

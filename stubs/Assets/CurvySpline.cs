@@ -21,7 +21,7 @@ public class CurvySpline : CurvySplineBase
 			float sum = 0f;
 			if (points == null) return sum;
 			for (int i = 1; i < points.Length; i++)
-				sum += AssetsMath.Length(points[i] - points[i - 1]);
+				sum += (points[i] - points[i - 1]).magnitude;
 			return sum;
 		}
 	}
@@ -33,7 +33,7 @@ public class CurvySpline : CurvySplineBase
 		float along;
 		if (!Locate(distance, out seg, out along)) return points[0];
 		Vector3 a = points[seg], b = points[seg + 1];
-		float len = AssetsMath.Length(b - a);
+		float len = (b - a).magnitude;
 		float t = len > 0f ? along / len : 0f;
 		return a + (b - a) * t;
 	}
@@ -45,7 +45,7 @@ public class CurvySpline : CurvySplineBase
 		float along;
 		if (!Locate(distance, out seg, out along)) return base.DistanceToTangent(distance);
 		Vector3 d = points[seg + 1] - points[seg];
-		return d * (1f / AssetsMath.Length(d));
+		return d.normalized;
 	}
 
 	/// <summary>
@@ -61,7 +61,7 @@ public class CurvySpline : CurvySplineBase
 		float start = 0f;
 		for (int i = 0; i + 1 < points.Length; i++)
 		{
-			float len = AssetsMath.Length(points[i + 1] - points[i]);
+			float len = (points[i + 1] - points[i]).magnitude;
 			if (len <= 0f) continue;
 			seg = i;
 			along = distance - start;
@@ -70,7 +70,7 @@ public class CurvySpline : CurvySplineBase
 		}
 		if (seg < 0) return false;
 		// Past the end: the end of the last segment.
-		along = AssetsMath.Length(points[seg + 1] - points[seg]);
+		along = (points[seg + 1] - points[seg]).magnitude;
 		return true;
 	}
 }

@@ -40,15 +40,14 @@ public class MouseOrbit : MonoBehaviour
 		x = ClampAngle(x, xMinLimit, xMaxLimit);
 		y = ClampAngle(y, yMinLimit, yMaxLimit);
 
-		Vector3 forward = AssetsMath.Forward(y, x);
-		transform.eulerAngles = new Vector3(AssetsMath.Repeat360(y), AssetsMath.Repeat360(x), 0f);
-		transform.position = Target.position - forward * Distance;
+		transform.rotation = Quaternion.Euler(y, x, 0f);
+		transform.position = Target.position - transform.rotation * Vector3.forward * Distance;
 	}
 
 	static float ClampAngle(float angle, float min, float max)
 	{
 		if (angle < -360f) angle += 360f;
 		if (angle > 360f) angle -= 360f;
-		return AssetsMath.Clamp(angle, min, max);
+		return Mathf.Clamp(angle, min, max);
 	}
 }

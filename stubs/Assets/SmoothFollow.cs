@@ -19,13 +19,13 @@ public class SmoothFollow : MonoBehaviour
 		float wantedRotationAngle = target.eulerAngles.y;
 		float wantedHeight = target.position.y + height;
 
-		float currentRotationAngle = AssetsMath.LerpAngle(transform.eulerAngles.y, wantedRotationAngle, rotationDamping * Time.deltaTime);
-		float currentHeight = AssetsMath.Lerp(transform.position.y, wantedHeight, heightDamping * Time.deltaTime);
+		float currentRotationAngle = Mathf.LerpAngle(transform.eulerAngles.y, wantedRotationAngle, rotationDamping * Time.deltaTime);
+		float currentHeight = Mathf.Lerp(transform.position.y, wantedHeight, heightDamping * Time.deltaTime);
 
-		Vector3 back = AssetsMath.Forward(0f, currentRotationAngle) * distance;
+		Vector3 back = Quaternion.Euler(0f, currentRotationAngle, 0f) * Vector3.forward * distance;
 		Vector3 pos = target.position - back;
 		transform.position = new Vector3(pos.x, currentHeight, pos.z);
 
-		AssetsMath.LookAt(transform, target.position);
+		transform.LookAt(target);
 	}
 }

@@ -12,7 +12,6 @@ public class SplineAlign : MonoBehaviour
 	{
 		if (Spline == null) return;
 		transform.position = Spline.DistanceToPoint(Distance);
-		Vector3? angles = AssetsMath.LookAngles(Spline.DistanceToTangent(Distance));
-		if (angles.HasValue) transform.eulerAngles = angles.Value;
+		transform.rotation = Quaternion.LookRotation(Spline.DistanceToTangent(Distance));
 	}
 }

@@ -40,7 +40,6 @@ public class SplineWalkerDistance : MonoBehaviour
 	{
 		if (Spline == null) return;
 		transform.position = Spline.DistanceToPoint(mDistance);
-		Vector3? angles = AssetsMath.LookAngles(Spline.DistanceToTangent(mDistance));
-		if (angles.HasValue) transform.eulerAngles = angles.Value;
+		transform.rotation = Quaternion.LookRotation(Spline.DistanceToTangent(mDistance));
 	}
 }
