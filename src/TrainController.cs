@@ -61,7 +61,7 @@ public class TrainController : MonoBehaviour {
 				changedTrack(Direction.backward, -current_position);
 		} else {
 			for (int k = 0; k < 4 && !is_connecting_spline; k++) {
-				if (is_item_exist[k] && distanceAhead(track_item[k]) < 0) {
+				if (is_item_exist[k] && distanceAhead(track_item[k]) <= 0) {
 					TrackItem item = track_item[k];
 					own.track_position = current_position;
 					GameController.trackManager.removeTrackItem(own);
@@ -90,7 +90,7 @@ public class TrainController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// How far the item lies ahead in the direction of travel; negative once passed.
+	/// How far the item lies ahead in the direction of travel; zero or negative once passed.
 	/// </summary>
 	float distanceAhead(TrackItem item) {
 		if (direction == Direction.forward)
