@@ -4,8 +4,8 @@ using static Build;
 
 /// <summary>
 /// The level TrackSet1: four stations on a double track, track A run forward and track B run
-/// backward, signals between the stations, a speed limit on each track and a crossover near each
-/// end so that trains can turn back.
+/// backward, two signals between neighbouring stations, a crossover near each end so that trains
+/// can turn back, and a speed limit on each track.
 /// </summary>
 public static class LevelScene {
 	public static readonly float[] StationX = { 200, 900, 1600, 2300 };
@@ -32,13 +32,18 @@ public static class LevelScene {
 			Station(a, s, Direction.forward, 1, PlatFormPosition.left, forward);
 			Station(b, s, Direction.backward, 2, PlatFormPosition.right, backward);
 		}
-		float[] signalsA = { 550, 1250, 1950 }, signalsB = { 650, 1350, 2000 };
-		for (int i = 0; i < 3; i++) {
+		// Two signals between neighbouring stations. Past a middle platform the first stands 40 on, so a
+		// leaving train soon frees the platform, and the second 130 further, so that train passes it, and
+		// the trains behind look again, once its last coach has cleared the first.
+		float[] signalsA = { 550, 750, 940, 1070, 1640, 1770 }, signalsB = { 730, 860, 1430, 1560, 1800, 2000 };
+		for (int i = 0; i < 6; i++) {
 			Signal("SignalA" + (i + 1), a, signalsA[i]);
 			Signal("SignalB" + (i + 1), b, signalsB[i]);
 		}
-		Item("SpeedLimitA", a, 1400, TrackItemType.speedlimit);
-		Item("SpeedLimitB", b, 1500, TrackItemType.speedlimit);
+		// Each speed limit stands between an end platform and its crossover: a train that has turned there
+		// and is crossing over no longer stands beside the platform, so the next may be routed in behind it.
+		Item("SpeedLimitA", a, 2150, TrackItemType.speedlimit);
+		Item("SpeedLimitB", b, 300, TrackItemType.speedlimit);
 		Crossover("Crossover1", b, 450, Direction.forward, a, 480, Direction.backward);
 		Crossover("Crossover2", a, 2050, Direction.backward, b, 2020, Direction.forward);
 

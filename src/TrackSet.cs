@@ -10,11 +10,11 @@ public class TrackSet : MonoBehaviour {
 
 	/// <summary>
 	/// A platform of station from_id that leads to to_id and at which no train stands; null when
-	/// there is none.
+	/// there is none. A train that has arrived at from_id (the one rerouting there) does not count.
 	/// </summary>
 	public TrackItem getStation(int from_id, int to_id) {
 		foreach (TrackItem platform in platforms(from_id)) {
-			if (platform.GetComponent<StationController>().possible_targets.Contains(to_id) && !isOccupied(platform))
+			if (platform.GetComponent<StationController>().possible_targets.Contains(to_id) && !isOccupied(platform, from_id))
 				return platform;
 		}
 		return null;
@@ -38,9 +38,14 @@ public class TrackSet : MonoBehaviour {
 		return found;
 	}
 
-	bool isOccupied(TrackItem platform) {
+	/// <summary>
+	/// A train stands at a platform when one of its items lies next to it within 50 units, as a
+	/// train does that stops there or is built there.
+	/// </summary>
+	bool isOccupied(TrackItem platform, int station_id) {
 		foreach (TrackItem near in platform.adjacent_track_items) {
-			if (near != null && (near.trackItemType == TrackItemType.Train || near.trackItemType == TrackItemType.Compartment))
+			if (near != null && (near.trackItemType == TrackItemType.Train || near.trackItemType == TrackItemType.Compartment)
+				&& Mathf.Abs(near.track_position - platform.track_position) < 50 && near.getTrainController().target_station != station_id)
 				return true;
 		}
 		return false;

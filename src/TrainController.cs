@@ -6,7 +6,20 @@ using UnityEngine;
 /// carriage markers behind it.
 /// </summary>
 public class TrainController : MonoBehaviour {
-	public int target_station;
+	int target;
+	/// <summary>
+	/// The station the train runs to. A new target ends the wait that FlushNextTrackItems began and
+	/// asks for a route to it.
+	/// </summary>
+	public int target_station {
+		get { return target; }
+		set {
+			target = value;
+			isReverse = false;
+			if (pathFinder != null)
+				pathFinder.refreshState = RefreshState.refresh_needed;
+		}
+	}
 	public TrainPathFinder pathFinder;
 	public Direction direction;
 	public TrackItem[] connected_items = new TrackItem[2];
@@ -169,7 +182,13 @@ public class TrainController : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Forgets the items ahead of a train that has come to its target to be sent on or turned round:
+	/// it searches no route (isReverse) until it is given its next target, so a search meanwhile
+	/// cannot pick the station it stands at.
+	/// </summary>
 	public void FlushNextTrackItems() {
+		isReverse = true;
 		clearSlots();
 		if (connected_items[1] != null)
 			connected_items[1].GetComponent<CompartmentController>().flushValues();

@@ -257,7 +257,7 @@ public class GameTests {
 		Harness.Level(1, 3);
 		Host.Run(3);
 		SignalController[] signals = Host.SceneObjects.Select(g => g.GetComponent<SignalController>()).Where(s => s != null).ToArray();
-		Assert.Equal(6, signals.Length);
+		Assert.Equal(12, signals.Length);
 		Assert.Contains(signals, s => s.state == SignalState.Green);
 		foreach (SignalController s in signals)
 			Assert.Equal(Game.inputController.signal_mat[(int)s.state].name, s.transform.FindChild("SignalRed").GetComponent<Renderer>().materials.Single().name);

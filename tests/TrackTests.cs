@@ -8,7 +8,7 @@ public class TrackTests {
 	static TrackItem End(int crossover, string end) { return GameObject.Find("Crossover" + crossover).transform.FindChild(end).GetComponent<TrackItem>(); }
 	static ConnectingTrack C2 { get { return GameObject.Find("Crossover2").GetComponent<ConnectingTrack>(); } }
 	static TrackItem Me(TrainController t) { return t.GetComponent<TrackItem>(); }
-	static string Aspects() { return string.Concat(new[] { 1, 2, 3 }.Select(i => GameObject.Find("SignalA" + i).GetComponent<SignalController>().state.ToString()[0])); }
+	static string Aspects() { return string.Concat(new[] { 1, 2, 3, 4, 5, 6 }.Select(i => GameObject.Find("SignalA" + i).GetComponent<SignalController>().state.ToString()[0])); }
 
 	static void Refresh(float seconds = 5) {
 		GameController.trackManager.refreshAllTrains();
@@ -23,15 +23,16 @@ public class TrackTests {
 		}
 	}
 
-	// A train built at station 4's forward platform and turned round, bound for 3.
-	static TrainController Turned() {
+	// A train built at station 4's forward platform and turned round, bound for 3 when routed.
+	static TrainController Turned(bool routed = true) {
 		GameObject train = new GameObject("turned");
 		GameObject engine = Game.trainManager.indianTrainGeneratingOnepoint(0, new[] { 0, 0, 0 }, 3, I("Station4A"), train);
 		engine.transform.parent = train.transform;
 		Host.Frame();
 		Game.trainManager.SwappingTrainOnepoint(engine.GetComponent<TrackItem>());
 		TrainController t = engine.GetComponent<TrainController>();
-		t.target_station = 3;
+		if (routed)
+			t.target_station = 3;
 		t.MyUpdate(true);
 		return t;
 	}
@@ -66,19 +67,19 @@ public class TrackTests {
 		TrackItem other = Me(Harness.Spawn(2, 1));
 		TrainController t = Harness.Spawn(1, 4);
 		Refresh();
-		Assert.Equal("GGG", Aspects());
+		Assert.Equal("GGGGGG", Aspects());
 		End(2, "CP000").subscribe(other, End(2, "CP001"));
 		Assert.False(C2.switchTracks);
 		GameController.trackManager.unsubscribeAll(t);
 		Assert.True(C2.switchTracks);
 		Refresh();
 		Assert.Same(I("Station4A"), Path(t).Last());
-		Assert.Equal("GYR", Aspects());
+		Assert.Equal("GGGGYR", Aspects());
 		End(2, "CP000").removeSubscription(other, End(2, "CP001"));
-		I("SignalA3").subscribe(other, null);
+		I("SignalA6").subscribe(other, null);
 		GameController.trackManager.unsubscribeAll(t);
 		Refresh();
-		Assert.Equal("YR", Aspects().Substring(0, 2));
+		Assert.Equal("GGGYR", Aspects().Substring(0, 5));
 		I("Station4A").subscribe(other, null);
 		GameController.trackManager.unsubscribeAll(t);
 		t.MyUpdate(true);
@@ -97,9 +98,9 @@ public class TrackTests {
 		Assert.Null(behind.pathFinder.selected_path);
 		Assert.Equal('R', Aspects()[0]);
 		Drive(front, 40, 9.5f);
-		Assert.Equal(0, I("SignalA2").getSubscribedNumber());
-		Assert.DoesNotContain(I("SignalA2"), Path(front));
-		Drive(front, 40, 4);
+		Assert.Equal(0, I("SignalA3").getSubscribedNumber());
+		Assert.DoesNotContain(I("SignalA3"), Path(front));
+		Drive(front, 40, 5);
 		Host.Run(4);
 		Assert.Same(I("Station2A"), Path(behind).Last());
 		Assert.Equal('G', Aspects()[0]);
@@ -135,7 +136,7 @@ public class TrackTests {
 	[Theory, InlineData(true), InlineData(false)]
 	public void CarriagesFollowTheSwitch(bool routed) {
 		Harness.Track();
-		TrainController t = Turned();
+		TrainController t = Turned(routed);
 		if (routed)
 			Refresh();
 		Assert.Equal(routed, C2.switchTracks);
@@ -146,36 +147,60 @@ public class TrackTests {
 		Assert.Equal(0, End(2, "CP000").getSubscribedNumber() + End(2, "CP001").getSubscribedNumber());
 	}
 
-	// Job: the AI drives, stops for red and at its target, then turns back.
+	static void Until(System.Func<bool> done, float seconds) {
+		for (float s = 0; s < seconds && !done(); s += Time.deltaTime)
+			Host.Frame();
+		Assert.True(done());
+	}
+
+	// Job: AI trains run, stop at their target, go on ahead from a middle station and turn round at
+	// the end. The one behind meets Yellow, then Red, while the first stands on the crossover, and
+	// goes on once it has crossed.
 	[Fact]
-	public void AITrainRunsStopsAndTurnsBack() {
+	public void AITrainsRunStopGoOnAndTurnBack() {
 		Harness.Track();
 		TrackItem other = Me(Harness.Spawn(2, 1));
-		End(2, "CP000").subscribe(other, End(2, "CP001"));
-		TrainController t = Harness.Spawn(2, 4, ai: true);
-		AITrainManager ai = t.GetComponent<AITrainManager>();
-		Refresh(45);
-		Assert.Equal(16.4f, t.current_speed, 0.2f);
-		Host.Run(50);
-		Assert.Equal(0, t.current_speed);
-		Assert.InRange(1950 - t.current_position, 0, 50);
-		End(2, "CP000").removeSubscription(other, End(2, "CP001"));
-		Refresh(5);
-		Assert.True(t.current_speed > 0);
-		float position = 0, speed = 0;
-		for (int f = 0; f < 30 * 90 && t.target_station == 4; f++) {
-			position = t.current_position;
-			speed = t.current_speed;
-			Host.Frame();
-		}
-		Assert.InRange(2300 - position, 0, 50);
-		Assert.InRange(speed, 0, 1);
-		Assert.Equal(new[] { 3, 4 }, new[] { t.target_station, ai.current_station });
-		Assert.Equal(Direction.backward, t.direction);
-		float turned = t.GetComponent<SplineWalkerDistance>().Distance;
-		Host.Run(20);
-		Assert.True(t.current_speed < 0);
-		Assert.True(t.current_position < turned - 10);
+		I("SignalB6").subscribe(other, null);
+		TrainController first = Harness.Spawn(3, 4, ai: true), behind = Harness.Spawn(2, 3, ai: true);
+		Refresh(0);
+		Until(() => behind.target_station == 4, 150);
+		Assert.InRange(1600 - behind.current_position, 0, 50);
+		Assert.Equal(new[] { 3, 3 }, new[] { behind.GetComponent<AITrainManager>().current_station, first.target_station });
+		Assert.Equal(Direction.forward, behind.direction);
+		Assert.Equal(Direction.backward, first.direction);
+		List<string> seen = new List<string>();
+		Until(() => {
+			TrackItem signal = behind.track_item[3];
+			if (signal != null && !seen.Contains(signal.name + " " + signal.GetComponent<SignalController>().state))
+				seen.Add(signal.name + " " + signal.GetComponent<SignalController>().state);
+			return behind.current_speed == 0 && signal != null && signal.name == "SignalA6";
+		}, 120);
+		Assert.Equal(new[] { "SignalA5 Yellow", "SignalA6 Red" }, seen.Skip(seen.Count - 2));
+		Assert.InRange(1770 - behind.current_position, 0, 50);
+		Assert.True(first.is_connecting_spline || End(2, "CP000").getSubscribedItem(0) == Me(first));
+		I("SignalB6").removeSubscription(other, null);
+		Refresh(30);
+		Until(() => behind.target_station == 3, 90);
+		Assert.Equal(Direction.backward, behind.direction);
+		Assert.True(first.current_position < 1900);
+	}
+
+	// Rule: a train that has come to its target and waits for the platform that leads on searches no
+	// route meanwhile, so it cannot keep one to the station it stands at.
+	[Fact]
+	public void ArrivedTrainSearchesNoRouteWhileWaiting() {
+		Harness.Track();
+		TrainController standing = Harness.Spawn(4, 3), t = Harness.Spawn(3, 4, ai: true);
+		GameController.trackManager.unsubscribeAll(standing);
+		standing.FlushNextTrackItems();
+		Until(() => t.isReverse, 120);
+		Refresh(10);
+		Assert.Null(t.pathFinder.selected_path);
+		Assert.Equal(4, t.target_station);
+		Drive(standing, -16.4f, 25);
+		Until(() => t.target_station == 3, 10);
+		Host.Run(5);
+		Assert.Same(I("Station3B"), Path(t).Last());
 	}
 
 	// Rule: reservations are first come first served, one per train; the switch follows the first.
@@ -200,16 +225,23 @@ public class TrackTests {
 		Assert.False(C2.switchTracks);
 	}
 
-	// Rule: a platform is offered only when free and leading to the target.
+	// Rule: a platform is offered only when leading to the target and free: no train within 50 units
+	// but one that has arrived there.
 	[Fact]
 	public void GetStationSkipsOccupiedPlatformsAndNeedsARoute() {
 		Harness.Track();
 		Assert.Same(I("Station2A"), Game.trackSet.getStation(2, 3));
 		Assert.Same(I("Station2B"), Game.trackSet.getStation(2, 1));
 		Assert.Null(Game.trackSet.getStation(4, 4));
-		Harness.Spawn(2, 3);
+		TrainController near = Harness.Spawn(1, 2);
+		Drive(near, 16.4f, 36);
+		Assert.Same(Me(near), I("Station2A").adjacent_track_items[1]);
+		Assert.Same(I("Station2A"), Game.trackSet.getStation(2, 3));
+		TrainController t = Harness.Spawn(2, 3);
 		Assert.Null(Game.trackSet.getStation(2, 3));
 		Assert.Same(I("Station2B"), Game.trackSet.getStation(2, 1));
+		t.target_station = 2;
+		Assert.Same(I("Station2A"), Game.trackSet.getStation(2, 3));
 	}
 
 	// Rule: distances along the route, over a crossover too; unsubscribeAll drops the route.
@@ -226,7 +258,7 @@ public class TrackTests {
 		GameController.trackManager.unsubscribeAll(turned);
 		Assert.Null(turned.pathFinder.selected_path);
 		Assert.False(turned.pathFinder.isPossibilitiesFound);
-		Assert.All(new[] { End(2, "CP000"), End(2, "CP001"), I("SignalB3"), I("Station3B") }, i => Assert.Equal(0, i.getSubscribedNumber()));
+		Assert.All(new[] { End(2, "CP000"), End(2, "CP001"), I("SignalB6"), I("Station3B") }, i => Assert.Equal(0, i.getSubscribedNumber()));
 		Assert.Equal(1, I("Station3A").getSubscribedNumber());
 	}
 }
