@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,7 +18,8 @@ public static class Commands {
 		if (line.Length == 0 || line.StartsWith("#"))
 			return;
 		Console.WriteLine("> " + line);
-		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		// Words, or text in double quotes (kept with its quotes: a call passes it as a string).
+		string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value).ToArray();
 		try {
 			switch (words[0]) {
 				case "click":
@@ -39,6 +41,12 @@ public static class Commands {
 					break;
 				case "wait":
 					Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+					break;
+				case "fps":
+					float fps = float.Parse(words[1], CultureInfo.InvariantCulture);
+					if (!(fps > 0))
+						throw new ArgumentException("fps must be above 0");
+					Host.deltaTime = 1f / fps;
 					break;
 				case "show":
 					Show(words[1]);
@@ -70,23 +78,46 @@ public static class Commands {
 		Host.SetTouches(left, right);
 	}
 
+	/// <summary>
+	/// The first method of that name that the arguments fit; parameters left out take their
+	/// defaults.
+	/// </summary>
 	static void Call(GameObject go, string target, string[] args) {
 		string[] parts = target.Split('.');
 		Type type = GameType(parts[0]);
 		Component component = go.GetComponent(type);
 		if (component == null)
 			throw new ArgumentException(go.name + " has no " + parts[0]);
-		MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
-		if (method == null)
-			throw new ArgumentException("no method " + target + " with " + args.Length + " arguments");
-		ParameterInfo[] ps = method.GetParameters();
-		object[] values = new object[args.Length];
-		for (int i = 0; i < args.Length; i++)
-			values[i] = Convert(args[i], ps[i].ParameterType);
-		method.Invoke(component, values);
+		Exception failure = new ArgumentException("no method " + target + " with " + args.Length + " arguments");
+		foreach (MethodInfo method in type.GetMethods().Where(m => m.Name == parts[1])) {
+			ParameterInfo[] ps = method.GetParameters();
+			if (args.Length > ps.Length || args.Length < ps.Count(p => !p.IsOptional))
+				continue;
+			object[] values;
+			try {
+				values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+			} catch (Exception e) {
+				failure = e;
+				continue;
+			}
+			method.Invoke(component, values);
+			return;
+		}
+		throw failure;
 	}
 
+	/// <summary>
+	/// Text in quotes passes only as a string, and a number only as a number.
+	/// </summary>
 	static object Convert(string word, Type type) {
+		bool quoted = word.Length > 1 && word.StartsWith("\"") && word.EndsWith("\"");
+		bool number = double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+		if (type == typeof(string) && quoted)
+			return word.Substring(1, word.Length - 2);
+		if (type == typeof(string) && !number)
+			return word;
+		if (type == typeof(string) || quoted)
+			throw new ArgumentException(word + " is not a " + type.Name);
 		if (type.IsEnum)
 			return Enum.Parse(type, word);
 		if (type == typeof(GameObject))

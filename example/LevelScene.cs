@@ -67,7 +67,7 @@ public static class LevelScene {
 	/// and the object whose start builds the game.
 	/// </summary>
 	static void BuildGame() {
-		Obj("Canvas");
+		Obj("Canvas").AddComponent<FeatureManager>();
 		Obj("CrashManager").AddComponent<CrashManager>();
 		Obj("cloning_lowdetail");
 		Obj("medium_terrain");

@@ -24,6 +24,7 @@ public static class MenuScene {
 		trains.EngineList = engines;
 		trains.CompartmentList = coaches;
 		UIManager ui = menu.AddComponent<UIManager>();
+		menu.AddComponent<FeatureManager>();
 		Obj("MenuObjects").AddComponent<Menu>();
 
 		GameObject top = Obj("TopBar");

@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime = 1f / 30f;
 		public static string LastURL;
+		public static string PrefsFile; // where PlayerPrefs last between runs; null: in memory only
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();          // live objects in creation order (scene and prefab)
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(); // in creation order
@@ -126,7 +127,7 @@ namespace UnityEngine
 			scenes.Clear();
 			resources.Clear();
 			pendingLoad = null;
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Load();
 			time = 0;
 			frameCount = 0;
 			deltaTime = 1f / 30f;

@@ -1,6 +1,8 @@
 // Part of the Unity engine stand-in: Debug, PlayerPrefs, SystemInfo and the state-only components (rendering, camera, physics, audio).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine
@@ -12,19 +14,41 @@ namespace UnityEngine
 		public static void LogException(Exception exception) { Host.LogException(exception); }
 	}
 
-	// kept in memory only
+	// kept in memory; when the host names a file (Host.PrefsFile), read from it at each start and written to it at each change
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static void SetInt(string key, int value) { prefs[key] = value; }
+		public static void SetInt(string key, int value) { prefs[key] = value; Save(); }
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
+		public static void SetFloat(string key, float value) { prefs[key] = value; Save(); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
+		public static void DeleteAll() { prefs.Clear(); Save(); }
+
+		// one "int VALUE KEY" or "float VALUE KEY" a line
+		public static void Save()
+		{
+			if (Host.PrefsFile == null) return;
+			var lines = new List<string>();
+			foreach (var p in prefs)
+				lines.Add((p.Value is float ? "float " : "int ") + ((IFormattable)p.Value).ToString(null, CultureInfo.InvariantCulture) + " " + p.Key);
+			File.WriteAllLines(Host.PrefsFile, lines);
+		}
+
+		internal static void Load()
+		{
+			prefs.Clear();
+			if (Host.PrefsFile == null || !File.Exists(Host.PrefsFile)) return;
+			foreach (string line in File.ReadAllLines(Host.PrefsFile))
+			{
+				string[] parts = line.Split(' ', 3);
+				if (parts.Length < 3) continue;
+				if (parts[0] == "float") prefs[parts[2]] = float.Parse(parts[1], CultureInfo.InvariantCulture);
+				else prefs[parts[2]] = int.Parse(parts[1], CultureInfo.InvariantCulture);
+			}
+		}
 	}
 
 	// read from this machine
