@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static void SetFloat(string key, float value) { prefs[key] = value; Save(); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
 
 		// one "int VALUE KEY" or "float VALUE KEY" a line
 		public static void Save()
