@@ -1,7 +1,9 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
-/// Drives the player's train from its throttle and keeps the AI trains within hearing sounding.
+/// Drives the player's train from its throttle, keeps the AI trains within hearing sounding and
+/// moves the trip on to its next station when the train stands at its target platform.
 /// </summary>
 public class PlayerTrainManager : MonoBehaviour {
 	public int train_id;
@@ -17,6 +19,7 @@ public class PlayerTrainManager : MonoBehaviour {
 	public float throttle;
 	public float speed;
 	TrainController trainController;
+	bool at_station;
 
 	void Start () {
 		trainController = GetComponent<TrainController>();
@@ -46,5 +49,40 @@ public class PlayerTrainManager : MonoBehaviour {
 				Game.AITrains[i].GetComponent<AITrainManager>().soundActiveFunc(distance < 150);
 			}
 		}
+		if (!at_station && trainController.is_item_exist[2])
+			CheckForStation();
+	}
+
+	/// <summary>
+	/// At rest within 50 units of the target platform ahead, facing it, as
+	/// AITrainManager.CheckForStation.
+	/// </summary>
+	void CheckForStation () {
+		TrackItem station = trainController.track_item[2];
+		StationController sc = station.GetComponent<StationController>();
+		if (sc.direction == trainController.direction && sc.station_id == trainController.target_station
+			&& Mathf.Abs(station.track_position - trainController.current_position) < 50 && speed < 1)
+			StartCoroutine(NextStation());
+	}
+
+	/// <summary>
+	/// At the trip's last station says so and stays there; otherwise drops the route, as
+	/// AITrainManager.ReRoute, and targets the trip's next station, announcing its route as
+	/// Game.SpawnPlayer does.
+	/// </summary>
+	IEnumerator NextStation () {
+		at_station = true;
+		if (Game.next_station_index + 1 >= Game.total_target_stations) {
+			Game.messagingSystem.LastStation();
+			yield break;
+		}
+		GameController.trackManager.unsubscribeAll(trainController);
+		trainController.FlushNextTrackItems();
+		trainController.target_station = Game.gameData.stations[++Game.next_station_index];
+		while (trainController.pathFinder.selected_path == null)
+			yield return null;
+		Game.messagingSystem.PathFound(true);
+		Game.target_station = trainController.pathFinder.selected_path.path[trainController.pathFinder.selected_path.path.Count - 1];
+		at_station = false;
 	}
 }

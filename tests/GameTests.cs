@@ -148,6 +148,29 @@ public class GameTests {
 		Assert.Equal(stopped, player.transform.position);
 	}
 
+	// A stand at the target platform moves the trip on to its next station and route; one far short of it
+	// changes nothing; the last station ends the trip.
+	[Fact]
+	public void PlayerTripGoesStopByStop() {
+		Harness.Level(1, 3);
+		Host.Run(10);
+		TrainController c = GameObject.Find("player").GetComponent<TrainController>();
+		string log = "";
+		foreach (float brake in new[] { 800f, 860f, 1570f }) {
+			Keys(KeyCode.UpArrow, 5);
+			while (c.current_position < brake)
+				Host.Frame();
+			Keys(KeyCode.DownArrow, 5);
+			log = Harness.Capture(() => Host.Run(15));
+			Assert.Equal(brake == 800 ? 2 : 3, c.target_station);
+			Assert.Equal(brake == 860, log.Contains("Route to the next station found"));
+		}
+		Assert.Equal(3, Game.target_station.GetComponent<StationController>().station_id);
+		Assert.Equal(2, Game.next_station_index);
+		Assert.Contains("Last station reached", log);
+		Assert.Equal("Last station reached", Game.messagingSystem.message.text);
+	}
+
 	// CameraScripts: each view's mount, follow or orbit target.
 	[Fact]
 	public void CameraViewsPlaceTheCamera() {
