@@ -6,20 +6,7 @@ using UnityEngine;
 /// carriage markers behind it.
 /// </summary>
 public class TrainController : MonoBehaviour {
-	int target;
-	/// <summary>
-	/// The station the train runs to. A new target ends the wait that FlushNextTrackItems began and
-	/// asks for a route to it.
-	/// </summary>
-	public int target_station {
-		get { return target; }
-		set {
-			target = value;
-			isReverse = false;
-			if (pathFinder != null)
-				pathFinder.refreshState = RefreshState.refresh_needed;
-		}
-	}
+	public int target_station;
 	public TrainPathFinder pathFinder;
 	public Direction direction;
 	public TrackItem[] connected_items = new TrackItem[2];
@@ -35,6 +22,8 @@ public class TrainController : MonoBehaviour {
 	public bool isPlayer;
 	public bool isReverse;
 	public string expressName;
+	// The target at which the train was stopped to wait for its next one (isReverse).
+	int reached_station;
 	public string[] trainName = { "Sunrise Express", "Harbour Mail", "Valley Queen", "Hill Flyer", "River Link Express",
 		"Desert Arrow", "Lake Shore Express", "Monsoon Mail", "Golden Plains Express", "Night Owl Mail" };
 	public string[] freightTrainName = { "Coal Freight", "Grain Freight", "Cement Freight", "Steel Freight", "Salt Freight",
@@ -59,6 +48,11 @@ public class TrainController : MonoBehaviour {
 		// CrashManager disables the controller: the wrecked train no longer runs on the track.
 		if (!enabled)
 			return;
+		// Given its next target, a train that waited at the last one searches for a route again.
+		if (isReverse && target_station != reached_station) {
+			isReverse = false;
+			pathFinder.refreshState = RefreshState.refresh_needed;
+		}
 		TrackItem own = GetComponent<TrackItem>();
 		if (is_connecting_spline)
 			mysplinewalkerdistance.Speed = connecting_spline_direction == Direction.forward ? Mathf.Abs(current_speed) : -Mathf.Abs(current_speed);
@@ -189,6 +183,7 @@ public class TrainController : MonoBehaviour {
 	/// </summary>
 	public void FlushNextTrackItems() {
 		isReverse = true;
+		reached_station = target_station;
 		clearSlots();
 		if (connected_items[1] != null)
 			connected_items[1].GetComponent<CompartmentController>().flushValues();
