@@ -43,7 +43,6 @@ namespace UnityEngine
 			foreach (string line in File.ReadAllLines(Host.PrefsFile))
 			{
 				string[] parts = line.Split(' ', 3);
-				if (parts.Length < 3) continue;
 				if (parts[0] == "float") prefs[parts[2]] = float.Parse(parts[1], CultureInfo.InvariantCulture);
 				else prefs[parts[2]] = int.Parse(parts[1], CultureInfo.InvariantCulture);
 			}
