@@ -56,16 +56,16 @@ public class AITrainManager : MonoBehaviour
         {
 
 
-            // Station checks pause once the train has stopped at its target, until ReRoute clears
+            // Signal checks run before the speed update, so a red signal sets stop in the same
+            // frame.
+            CheckForsignal();
+            // Station checks come after the signal check, so a stop at the target is not undone
+            // by a clear signal; they pause once the train has stopped there, until ReRoute clears
             // isStation.
             if (!isStation)
             {
                 CheckForStation();
             }
-
-            // Signal checks run before the speed update, so a red signal sets stop in the same
-            // frame.
-            CheckForsignal();
             // SlowSpeeds may only raise caution once running; a stopped train stays stopped until
             // a signal check releases it.
             if (state != AIState.stop)
