@@ -110,9 +110,9 @@ public class CameraControls : MonoBehaviour {
 	{
 		int temp = CamCount;
 		int count = CamCount;
-		// Loops until a different enabled view is found; if no other view is enabled this never
-		// ends.
-		while (count == CamCount) {
+		// Loops until a different enabled view is found, at most once round the views; if no
+		// other view is enabled the current one stays.
+		for (int i = 0; i < totalCams-2 && count == CamCount; i++) {
 			temp++;
 			if (temp >= totalCams-2)
 				temp = 0;
