@@ -53,12 +53,12 @@ public class CompartmentSelectionMenu : MonoBehaviour {
         else if (PlayerPrefs.GetInt("advanced0") == 2)
             MenuITS.tierData.max_cars = 9;
 
-        // Listeners are added on every Init and never removed, so each redraw of this menu adds
-        // one more ButtonClicked call per button click.
+        // The listeners of an earlier Init are removed first, so a click calls ButtonClicked once.
         for (int i = 0; i < 5; i++) {
             // Copy of the loop variable so each lambda captures its own index rather than the
             // final value of i.
             int lv = i;
+            btns[i].onClick.RemoveAllListeners();
             btns[i].onClick.AddListener(() => { ButtonClicked(lv); });
         }
 
@@ -167,10 +167,11 @@ public class CompartmentSelectionMenu : MonoBehaviour {
 
         // From here compartments holds the clones, which ClearScreen and ShowScreen destroy.
         compartments = newList;
-        // The saved index is used as is; if it is not below the coach count on this screen the
-        // lookups below throw.
+        // A saved index past the coaches of this screen falls back to the first coach.
         currentBtn = PlayerPrefs.GetInt("gamedata_coach");
         totalBtns = compartments.Count - 1;
+        if (currentBtn > totalBtns)
+            currentBtn = 0;
 
         // When currentBtn already equals the index, ButtonClicked skips ButtonManagement, so it is
         // called explicitly after.
@@ -209,11 +210,15 @@ public class CompartmentSelectionMenu : MonoBehaviour {
     }
 
     public void NextBtn() {
+        if (current_screen >= total_screens)
+            return;
         current_screen++;
         ShowScreen();
     }
 
     public void PreviousBtn() {
+        if (current_screen <= 1)
+            return;
         current_screen--;
         ShowScreen();
     }

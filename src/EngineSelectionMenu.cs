@@ -39,11 +39,12 @@ public class EngineSelectionMenu : MonoBehaviour {
         TopBarItems();
         BottomBarItems();
 
-        // Added on every Init without removal, so reopening this menu stacks duplicate
-        // ButtonClicked listeners.
+        // The listeners of an earlier Init are removed first, so reopening this menu does not
+        // stack duplicate ButtonClicked listeners.
         for (int i = 0; i < 3; i++) {
             // Per-iteration copy so each lambda keeps its own button index.
             int lv = i;
+            btns[i].onClick.RemoveAllListeners();
             btns[i].onClick.AddListener(() => { ButtonClicked(lv); });
         }
 
@@ -92,10 +93,11 @@ public class EngineSelectionMenu : MonoBehaviour {
         }
 
         engines = newList;
-        // The saved index must be below the engine count of this screen, or the lookups that
-        // follow throw.
+        // A saved index past the engines of this screen falls back to the first engine.
         currentBtn = PlayerPrefs.GetInt("gamedata_engine");
         totalBtns = engines.Count - 1;
+        if (currentBtn > totalBtns)
+            currentBtn = 0;
 
         // ButtonClicked only runs ButtonManagement when the index changes, so it is called again
         // here.
@@ -134,11 +136,15 @@ public class EngineSelectionMenu : MonoBehaviour {
     }
 
     public void NextBtn() {
+        if (current_screen >= total_screens)
+            return;
         current_screen++;
         ShowScreen();
     }
 
     public void PreviousBtn() {
+        if (current_screen <= 1)
+            return;
         current_screen--;
         ShowScreen();
     }

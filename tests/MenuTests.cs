@@ -139,6 +139,23 @@ public class MenuTests {
 		Assert.Equal(2, PlayerPrefs.GetInt("gamedata_noc"));
 	}
 
+	[Theory] // a saved choice past the screen's models falls back to the first; Next and Previous stay within the screens
+	[InlineData("engine", "engineName", "Red Arrow")]
+	[InlineData("coach", "coachName", "Sleeper Coach")]
+	public void SavedChoiceAndScreenStepsStayOnTheModels(string kind, string label, string first) {
+		Setup.Start(1);
+		PlayerPrefs.SetInt("gamedata_" + kind, 4);
+		Host.Frame();
+		Click("play");
+		if (kind == "coach")
+			Click("select");
+		Assert.Equal(first, T(label));
+		Click(kind + "Next");
+		Click(kind + "Previous");
+		Assert.Equal(first, T(label));
+		Assert.NotNull(F(kind + "1"));
+	}
+
 	[Theory] // a model not downloaded: Download (select or preview button) first, shown only once downloaded
 	[InlineData("engine", "enginePreviewButton")]
 	[InlineData("coach", "select")]
