@@ -20,6 +20,7 @@ public class TrainPathFinder : MonoBehaviour
     public bool isFindingPath;
     bool shortListingPath;
     Coroutine pathFinderCoroutine;
+    Coroutine findAllPathsCoroutine;
     /// <summary>
     /// Waits one frame for sibling components, then waits until the game reports it is initialised,
     /// before the periodic refresh starts.
@@ -57,7 +58,7 @@ public class TrainPathFinder : MonoBehaviour
                 }
                 else
                 {
-                    StartCoroutine(findAllPaths());
+                    findAllPathsCoroutine = StartCoroutine(findAllPaths());
                 }
             }
             refreshState = RefreshState.recently_refreshed;
@@ -301,9 +302,11 @@ public class TrainPathFinder : MonoBehaviour
     public void track_item_crossed(TrackItem item, TrackItem _train)
     {
         this.isPossibilitiesFound = false;
-        // This creates a new enumerator rather than referring to a running one, so it does not
-        // stop an earlier findAllPaths.
-        StopCoroutine(findAllPaths());
+        // Stops the running search, which was begun from where the train stood before.
+        if (this.findAllPathsCoroutine != null)
+        {
+            StopCoroutine(findAllPathsCoroutine);
+        }
         if (this.isFindingPath)
         {
             if (this.pathFinderCoroutine != null)
@@ -762,14 +765,13 @@ public class TrainPathFinder : MonoBehaviour
             }
         }
         // check if, the path selected is less in terms of train count
+        // The subscription paths are compared with each other; a non-player train gives up
+        // (returns null) when the fewest trains on any of them is more than 2, or none is
+        // subscription.
+        int index = -1;
+        int min_train_Count = 100;
         for (int i = 0; i < this.paths.Count; i++)
         {
-            int index = -1;
-            // These are reset on every iteration, so each subscription path is judged on its own
-            // rather than compared with the others. A non-player train gives up (returns null) at
-            // the first path that is not subscription or has more than 2 trains, before later
-            // paths are looked at.
-            int min_train_Count = 100;
             if (path_info[i].path_state == PathSelectState.subscription)
             {
                 path_info[i].makeDisticnt();
@@ -779,18 +781,18 @@ public class TrainPathFinder : MonoBehaviour
                     index = i;
                 }
             }
-            if (!this.trainController.isPlayer && (min_train_Count > 2))
+        }
+        if (!this.trainController.isPlayer && (min_train_Count > 2))
+        {
+            return null;
+        }
+        if (index != -1)
+        {
+            if (this.trainController.isPlayer)
             {
-                return null;
+                Debug.Log("seelcted path: " + index + "subscription");
             }
-            if (index != -1)
-            {
-                if (this.trainController.isPlayer)
-                {
-                    Debug.Log("seelcted path: " + i + "subscription");
-                }
-                return this.paths[index];
-            }
+            return this.paths[index];
         }
         // check if, train is there in any possibile path
 
@@ -1417,8 +1419,7 @@ public class TrainPathFinder : MonoBehaviour
     /// <summary>
     /// Walks the items of the current node's track in travel order, starting after current_node,
     /// and records every path that ends at a matching station. Each call owns one unit of
-    /// pathFinder_threads and releases it only when current_node is non-null. A null node therefore
-    /// leaves the counter raised, and findAllPaths keeps waiting.
+    /// pathFinder_threads and releases it when its walk is done, at once for a null node.
     /// </summary>
     private IEnumerator FindPathInLoop(int dest, PathType path, TrackItem current_node, Direction direction)
     {
@@ -1521,11 +1522,11 @@ public class TrainPathFinder : MonoBehaviour
                     }
                 }
             }
-            // Releases this walk's unit of the counter. Forks started above have already added
-            // their own units through handleTrackChangeItem, so the total only reaches zero once
-            // every branch is done.
-            this.pathFinder_threads -= 1;
         }
+        // Releases this walk's unit of the counter, for a null node too. Forks started above have
+        // already added their own units through handleTrackChangeItem, so the total only reaches
+        // zero once every branch is done.
+        this.pathFinder_threads -= 1;
         yield return null;
 
     }
