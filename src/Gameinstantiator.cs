@@ -43,9 +43,8 @@ public class Gameinstantiator : MonoBehaviour {
 			}
 		}
 		GameObject[] Low_data_length = GameObject.FindGameObjectsWithTag("static");
-		// Starts at index 1, so the first object tagged "static" is not combined. Each combine
-		// gets a frame of its own to spread the load.
-		for(int i =1;i<Low_data_length.Length;i++){
+		// Each combine gets a frame of its own to spread the load.
+		for(int i =0;i<Low_data_length.Length;i++){
 			Low_data_length[i].gameObject.isStatic = true;
 			StaticBatchingUtility.Combine(Low_data_length[i].gameObject);
 			yield return null;
@@ -54,15 +53,15 @@ public class Gameinstantiator : MonoBehaviour {
 		GameObject InputController = (GameObject)Instantiate(Resources.Load("InputController"));
 		Game.inputController = InputController.GetComponent<InputController>();
 		Game.inputController.transform.parent = Game.GameScene.transform;
-		// A zero scale hides the InputController root; MessagingSystem is moved out from under it
-		// so it keeps its own scale.
-		InputController.transform.localScale = Vector3.zero;
 		System.GC.Collect();
 		yield return null;
 		
 		GameObject MessagingSystem = InputController.transform.FindChild("MessagingSystem").gameObject;
 		Game.messagingSystem = MessagingSystem.GetComponent<MessagingSystem>();
 		Game.messagingSystem.transform.parent = Game.GameScene.transform;
+		// A zero scale hides the InputController root; MessagingSystem was moved out from under it
+		// first, so it keeps its own scale.
+		InputController.transform.localScale = Vector3.zero;
 		System.GC.Collect();
 		yield return null;
 		

@@ -27,7 +27,6 @@ namespace UnityEngine
 				Vector3 wp = position, ws = lossyScale;
 				Quaternion wr = rotation;
 				Quaternion oldParentRot = m_parent == null ? Quaternion.identity : m_parent.rotation;
-				Vector3 oldParentScale = m_parent == null ? Vector3.one : m_parent.lossyScale;
 				if (m_parent != null) m_parent.m_children.RemoveAll(x => ReferenceEquals(x, this));
 				m_parent = p;
 				if (p != null) p.m_children.Add(this);
@@ -38,9 +37,9 @@ namespace UnityEngine
 				m_hasHint = keepHint;
 				position = wp;
 				m_localScale = new Vector3(
-					oldParentScale.x != 0f && newParentScale.x != 0f ? ws.x / newParentScale.x : m_localScale.x,
-					oldParentScale.y != 0f && newParentScale.y != 0f ? ws.y / newParentScale.y : m_localScale.y,
-					oldParentScale.z != 0f && newParentScale.z != 0f ? ws.z / newParentScale.z : m_localScale.z);
+					newParentScale.x != 0f ? ws.x / newParentScale.x : m_localScale.x,
+					newParentScale.y != 0f ? ws.y / newParentScale.y : m_localScale.y,
+					newParentScale.z != 0f ? ws.z / newParentScale.z : m_localScale.z);
 				if (wasActive != gameObject.activeInHierarchy) Host.ActivationChanged(gameObject);
 			}
 		}
