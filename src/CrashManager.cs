@@ -34,10 +34,11 @@ public class CrashManager : MonoBehaviour {
 		CompartmentController[] CC = Train.GetComponentsInChildren<CompartmentController>();
 		Rigidbody[] PhyB = Train.GetComponentsInChildren<Rigidbody>();
 
-		// Existing bodies are destroyed and the movement scripts are disabled first, so nothing
-		// keeps driving the parts once they become loose physics pieces.
+		// Existing bodies are destroyed at once, so that new ones can be added below, and the
+		// movement scripts are disabled first, so nothing keeps driving the parts once they become
+		// loose physics pieces.
 		for(int i =0; i< PhyB.Length; i++){
-			Destroy(PhyB[i]);
+			DestroyImmediate(PhyB[i]);
 		}
 		for(int i = 0; i<CC.Length; i++){
 			CC[i].enabled = false;

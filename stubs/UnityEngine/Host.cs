@@ -192,19 +192,21 @@ namespace UnityEngine
 			if (destroyQueue.Count == 0) return;
 			Object[] queue = destroyQueue.ToArray();
 			destroyQueue.Clear();
-			foreach (Object o in queue)
-			{
-				if (o.m_destroyed) continue;
-				if (o is GameObject go) DestroyNow(go);
-				else if (o is Transform) Debug.LogError("Can't destroy Transform component of '" + o.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-				else if (o is Component c)
-				{
-					c.gameObject.m_components.RemoveAll(x => ReferenceEquals(x, c));
-					c.m_destroyed = true;
-				}
-				else o.m_destroyed = true;
-			}
+			foreach (Object o in queue) DestroyNow(o);
 			Compact();
+		}
+
+		internal static void DestroyNow(Object o)
+		{
+			if (o.m_destroyed) return;
+			if (o is GameObject go) DestroyNow(go);
+			else if (o is Transform) Debug.LogError("Can't destroy Transform component of '" + o.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
+			else if (o is Component c)
+			{
+				c.gameObject.m_components.RemoveAll(x => ReferenceEquals(x, c));
+				c.m_destroyed = true;
+			}
+			else o.m_destroyed = true;
 		}
 
 		static void DestroyNow(GameObject go)
@@ -220,7 +222,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.m_children) MarkDestroyed(child.gameObject);
 		}
 
-		static void Compact()
+		internal static void Compact()
 		{
 			objects.RemoveAll(o => o.m_destroyed);
 			behaviours.RemoveAll(b => b.m_destroyed);

@@ -65,6 +65,15 @@ namespace UnityEngine
 			if (!Host.destroyQueue.Contains(obj)) Host.destroyQueue.Add(obj);
 		}
 
+		// at once, not at the frame's end
+		public static void DestroyImmediate(Object obj)
+		{
+			if (obj == null) return;
+			Host.destroyQueue.Remove(obj);
+			Host.DestroyNow(obj);
+			Host.Compact();
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
