@@ -98,7 +98,7 @@ public class CompartmentController : MonoBehaviour
         }
         catch (Exception e)
         {
-            Debug.Log(e.StackTrace);
+            Debug.LogException(e);
         }
     }
 
@@ -199,7 +199,7 @@ public class CompartmentController : MonoBehaviour
         }
         catch (Exception e)
         {
-            Debug.Log(e.StackTrace);
+            Debug.LogException(e);
         }
     }
 

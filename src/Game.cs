@@ -277,7 +277,7 @@ public class Game : MonoBehaviour {
 							panthograph21 = (GameObject)train.transform.GetChild(0).transform.FindChild("pantograph1").transform.FindChild("pantograph-01").gameObject;
 							panthograph22 = (GameObject)train.transform.GetChild(0).transform.FindChild("pantograph1").transform.FindChild("pantograph-02").gameObject;
 							panthograph21.transform.localEulerAngles = new Vector3(359,panthograph21.transform.localEulerAngles.y,panthograph21.transform.localEulerAngles.z);
-							panthograph22.transform.localEulerAngles = new Vector3(294,panthograph22.transform.localEulerAngles.z,panthograph22.transform.localEulerAngles.z);
+							panthograph22.transform.localEulerAngles = new Vector3(294,panthograph22.transform.localEulerAngles.y,panthograph22.transform.localEulerAngles.z);
 							panthograph22.transform.localPosition = new Vector3(panthograph22.transform.localPosition.x,1.715f,panthograph22.transform.localPosition.z);
 						}
 						current_AI_per_station++;

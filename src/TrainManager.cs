@@ -74,7 +74,7 @@ public class TrainManager : MonoBehaviour {
 		train.AddComponent<PhysicalPosition> ();
 		
 		train_engine = (GameObject)Instantiate (mytrainspawner.Engine[train_id]);
-		train.transform.parent = trains.transform;
+		train_engine.transform.parent = trains.transform;
 		compartment = (GameObject)Instantiate (mytrainspawner.Compartment);
 		compartment.transform.parent = trains.transform;
 		
