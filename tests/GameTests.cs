@@ -56,7 +56,9 @@ public class GameTests {
 		Assert.Equal("Main Camera(Clone)", Camera.main.name);
 		Assert.Equal(detail != 0, Find("medium_terrain").activeSelf);
 		Assert.Equal(detail == 2 ? 1 : 0, Host.SceneObjects.Count(g => g.name == "HighTerrain(Clone)"));
-		Assert.Equal(new[] { false, true, true }, new[] { "Building0", "Building1", "Building2" }.Select(n => Find(n).isStatic));
+		Assert.All(new[] { "Building0", "Building1", "Building2" }, n => Assert.True(Find(n).isStatic));
+		Assert.Equal(Vector3.zero, Game.inputController.transform.lossyScale);
+		Assert.Equal(Vector3.one, Game.messagingSystem.transform.lossyScale);
 		Assert.True(Game.isInitialised);
 	}
 
@@ -215,6 +217,14 @@ public class GameTests {
 			seen.Add(cc.CamCount);
 		}
 		Assert.Equal(new[] { 1, 2, 4, 5, 6, 7, 0, 1 }, seen);
+
+		Harness.Level(1, 3);
+		for (int i = 1; i < 9; i++)
+			PlayerPrefs.SetInt("camera" + i, 0);
+		Host.Run(3);
+		cc = Game.inputController.cameracontrols;
+		Assert.True(System.Threading.Tasks.Task.Run(cc.NextCamera).Wait(5000));
+		Assert.Equal(0, cc.CamCount);
 	}
 
 	// Pinch zoom in the cab views, the station view, the pantograph animation and the signal view.
@@ -311,6 +321,9 @@ public class GameTests {
 			Assert.Equal(50f, body.force.y);
 			Assert.Equal(30f, System.Math.Abs(body.force.x));
 		}
+		Host.PressKey(KeyCode.C);
+		Host.Frame();
+		Assert.All(parts, p => Assert.Equal(50f, p.GetComponent<Rigidbody>().force.y));
 	}
 
 	// Master volume from sound1 and the engine volume heard by the trains.

@@ -185,6 +185,20 @@ public class TrackTests {
 		Assert.True(first.current_position < 1900);
 	}
 
+	// Rule: an AI train stops at its target platform even with a clear signal just before it.
+	[Fact]
+	public void AITrainStopsAtItsTargetPastAClearSignal() {
+		Harness.Track();
+		TrackItem signal = I("SignalA2");
+		GameController.trackManager.removeTrackItem(signal);
+		signal.track_position = 870;
+		GameController.trackManager.AddTrackItem(signal);
+		TrainController t = Harness.Spawn(1, 2, ai: true);
+		Refresh(0);
+		Until(() => t.target_station != 2, 120);
+		Assert.InRange(900 - t.current_position, 0, 50);
+	}
+
 	// Rule: a train that has come to its target and waits for the platform that leads on searches no
 	// route meanwhile, so it cannot keep one to the station it stands at.
 	[Fact]
@@ -201,6 +215,53 @@ public class TrackTests {
 		Until(() => t.target_station == 3, 10);
 		Host.Run(5);
 		Assert.Same(I("Station3B"), Path(t).Last());
+	}
+
+	// Rule: a train that passes an item while it searches drops that search, so its route starts
+	// where it stands.
+	[Fact]
+	public void PassingAnItemDropsTheSearchUnderWay() {
+		Harness.Track();
+		TrainController t = Turned(false);
+		Drive(t, -40, (t.current_position - 2151.5f) / 40);
+		t.target_station = 3;
+		Drive(t, 0, 0.01f);
+		Until(() => t.pathFinder.isFindingPath, 10);
+		Drive(t, -40, 0.1f);
+		Refresh(8);
+		Assert.Equal(new[] { End(2, "CP000"), End(2, "CP001"), I("SignalB6"), I("SignalB5"), I("Station3B") }, Path(t));
+	}
+
+	// Rule: a search that meets a crossover with no far end still ends, and the next one routes
+	// the train once the end is there.
+	[Fact]
+	public void SearchEndsAtACrossoverWithoutFarEnd() {
+		Harness.Track();
+		TrackItem far = C2.connectedTrackItems[1];
+		C2.connectedTrackItems[1] = null;
+		TrainController t = Turned();
+		Refresh(8);
+		Assert.False(t.pathFinder.isFindingPath);
+		Assert.Null(t.pathFinder.selected_path);
+		C2.connectedTrackItems[1] = far;
+		GameController.trackManager.unsubscribeAll(t);
+		Host.Run(8);
+		Assert.Same(I("Station3B"), Path(t).Last());
+	}
+
+	// Rule: a computer train takes the subscription route with the fewest trains, wherever it
+	// stands among the routes found.
+	[Fact]
+	public void AiTrainTakesALaterRouteThroughFewTrains() {
+		Harness.Track();
+		TrainPathFinder finder = Harness.Spawn(1, 3, ai: true).pathFinder;
+		PathType blocked = new PathType(), through = new PathType();
+		finder.paths = new List<PathType> { blocked, through };
+		finder.path_info = new List<TrainPathFinder.PathInfo> { new TrainPathFinder.PathInfo(), new TrainPathFinder.PathInfo() };
+		finder.setPathState(TrainPathFinder.PathSelectState.no_way, 0);
+		finder.setPathState(TrainPathFinder.PathSelectState.subscription, 1);
+		finder.path_info[1].AddTrain("other");
+		Assert.Same(through, finder.selectPath());
 	}
 
 	// Rule: reservations are first come first served, one per train; the switch follows the first.
