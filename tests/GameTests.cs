@@ -223,7 +223,9 @@ public class GameTests {
 			PlayerPrefs.SetInt("camera" + i, 0);
 		Host.Run(3);
 		cc = Game.inputController.cameracontrols;
-		Assert.True(System.Threading.Tasks.Task.Run(cc.NextCamera).Wait(5000));
+		System.Threading.Thread next = new System.Threading.Thread(cc.NextCamera) { IsBackground = true };
+		next.Start();
+		Assert.True(next.Join(5000));
 		Assert.Equal(0, cc.CamCount);
 	}
 
