@@ -451,13 +451,13 @@ public class CameraControls : MonoBehaviour {
 		// from a known angle.
 		if (direction == Direction.forward) {
 			panthograph21.transform.localEulerAngles = new Vector3 (359.0f, panthograph21.transform.localEulerAngles.y, panthograph21.transform.localEulerAngles.z);
-			panthograph22.transform.localEulerAngles = new Vector3 (294.0f, panthograph22.transform.localEulerAngles.z, panthograph22.transform.localEulerAngles.z);
+			panthograph22.transform.localEulerAngles = new Vector3 (294.0f, panthograph22.transform.localEulerAngles.y, panthograph22.transform.localEulerAngles.z);
 			panthograph22.transform.localPosition = new Vector3 (panthograph22.transform.localPosition.x, 1.715f, panthograph22.transform.localPosition.z);
 			StartCoroutine (panthograph_move (train, true, panthograph21, panthograph22));
 			StartCoroutine (panthograph_move (train, false, panthograph11, panthograph12));
 		} else {
 			panthograph11.transform.localEulerAngles = new Vector3 (359.0f, panthograph11.transform.localEulerAngles.y, panthograph11.transform.localEulerAngles.z);
-			panthograph12.transform.localEulerAngles = new Vector3 (294.0f, panthograph12.transform.localEulerAngles.z, panthograph12.transform.localEulerAngles.z);
+			panthograph12.transform.localEulerAngles = new Vector3 (294.0f, panthograph12.transform.localEulerAngles.y, panthograph12.transform.localEulerAngles.z);
 			panthograph12.transform.localPosition = new Vector3 (panthograph12.transform.localPosition.x, 1.715f, panthograph12.transform.localPosition.z);
 			StartCoroutine (panthograph_move (train, false, panthograph21, panthograph22));
 			StartCoroutine (panthograph_move (train, true, panthograph11, panthograph12));

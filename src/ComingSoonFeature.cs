@@ -46,6 +46,7 @@ public class ComingSoonFeature : MonoBehaviour {
 				comingSoonDataEvent(csd);
 			}
 		}
+		gameDetails.Dispose();
 		
 	}
 	/// <summary>

@@ -520,7 +520,7 @@ public class TrainManager : MonoBehaviour {
 		player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 		total_car.AddComponent<BoxCollider> ();
 		total_car.AddComponent<Rigidbody> ();
-		player.GetComponent<Rigidbody>().mass = 100f;
+		total_car.GetComponent<Rigidbody>().mass = 100f;
 		total_car.GetComponent<BoxCollider> ().size = new Vector3 (2f, 2f, 2f);
 		total_car.GetComponent<BoxCollider> ().isTrigger = true;
 		total_car.GetComponent<Rigidbody> ().useGravity = false;

@@ -2,17 +2,19 @@
 using System;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
 	// The environment variable WWW_HOSTS ("name=host:port", several separated by ',' or ';') sends the requests for a
 	// host name to another address, e.g. games.example to the game-server stand-in on this machine.
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		readonly Task<string[]> m_task;   // { text, error }
+		readonly CancellationTokenSource m_cancel = new CancellationTokenSource();
 		readonly int m_startFrame;
 		public readonly string url;
 
@@ -21,7 +23,7 @@ namespace UnityEngine
 			this.url = url;
 			m_startFrame = Host.frameCount;
 			string target = Map(url);
-			m_task = Task.Run(() => Fetch(target));
+			m_task = Task.Run(() => Fetch(target, m_cancel.Token));
 		}
 
 		// A request that was started in an earlier frame is waited for (up to the time-out), so a response is
@@ -37,13 +39,16 @@ namespace UnityEngine
 		public string text { get { return isDone ? m_task.Result[0] : ""; } }
 		public string error { get { return isDone ? m_task.Result[1] : null; } }
 
-		static async Task<string[]> Fetch(string url)
+		// Aborts a request still under way; a finished one keeps its text and error.
+		public void Dispose() { m_cancel.Cancel(); }
+
+		static async Task<string[]> Fetch(string url, CancellationToken cancel)
 		{
 			try
 			{
-				using (HttpResponseMessage r = await client.GetAsync(url).ConfigureAwait(false))
+				using (HttpResponseMessage r = await client.GetAsync(url, cancel).ConfigureAwait(false))
 				{
-					string body = await r.Content.ReadAsStringAsync().ConfigureAwait(false);
+					string body = await r.Content.ReadAsStringAsync(cancel).ConfigureAwait(false);
 					return new[] { body, r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase };
 				}
 			}
