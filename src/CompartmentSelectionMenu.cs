@@ -54,7 +54,7 @@ public class CompartmentSelectionMenu : MonoBehaviour {
             MenuITS.tierData.max_cars = 9;
 
         // The listeners of an earlier Init are removed first, so a click calls ButtonClicked once.
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < maxButtons; i++) {
             // Copy of the loop variable so each lambda captures its own index rather than the
             // final value of i.
             int lv = i;
@@ -161,7 +161,7 @@ public class CompartmentSelectionMenu : MonoBehaviour {
             btns[i].gameObject.transform.FindChild("image").GetComponent<Image>().sprite = compartments[i].GetComponent<TrainData>().TrainImage;
         }
 
-        for (int i = compartments.Count; i < 5; i++) {
+        for (int i = compartments.Count; i < maxButtons; i++) {
             btns[i].gameObject.SetActive(false);
         }
 

@@ -41,7 +41,7 @@ public class EngineSelectionMenu : MonoBehaviour {
 
         // The listeners of an earlier Init are removed first, so reopening this menu does not
         // stack duplicate ButtonClicked listeners.
-        for (int i = 0; i < 3; i++) {
+        for (int i = 0; i < maxButtons; i++) {
             // Per-iteration copy so each lambda keeps its own button index.
             int lv = i;
             btns[i].onClick.RemoveAllListeners();
@@ -88,7 +88,7 @@ public class EngineSelectionMenu : MonoBehaviour {
             btns[i].gameObject.transform.FindChild("image").GetComponent<Image>().sprite = engines[i].GetComponent<TrainData>().TrainImage;
         }
 
-        for (int i = engines.Count; i < 3; i++) {
+        for (int i = engines.Count; i < maxButtons; i++) {
             btns[i].gameObject.SetActive(false);
         }
 
