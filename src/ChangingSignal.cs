@@ -21,8 +21,7 @@ public class ChangingSignal : MonoBehaviour {
 	{
 		if (_state != current_state) {
 			current_state = _state;
-			Material[] mats = transform.FindChild ("SignalRed").GetComponent<Renderer> ().materials;
-			transform.FindChild ("SignalRed").GetComponent<Renderer>().materials = new Material[] { mats [0] = Game.inputController.signal_mat [(int)_state]};
+			transform.FindChild ("SignalRed").GetComponent<Renderer>().materials = new Material[] { Game.inputController.signal_mat [(int)_state]};
 		}
 	}
 }

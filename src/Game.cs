@@ -39,7 +39,7 @@ public class Game : MonoBehaviour {
 	public static TrackItem currentStation;
 	public static List<GameObject> AITrains = new List<GameObject>();
 	public static List<int> stationIDs = new List<int>();
-	public static List<System.Collections.Generic.List<int>> platformIds = new List<System.Collections.Generic.List<int>>();
+	public static List<List<int>> platformIds = new List<List<int>>();
 	public static float total_val=0;
 	public static bool isInitialised = false;
 	public static List<int>[] usedIDs = new List<int>[2];
@@ -205,7 +205,7 @@ public class Game : MonoBehaviour {
 			for(int a = 0; a < max_AI_per_station; a++){
 				int targetStationAI = -1;
 				TrackItem tempstation = null;
-				List<int> fwd_rev_list = new System.Collections.Generic.List<int>();
+				List<int> fwd_rev_list = new List<int>();
 				int fwd_or_rev = Random.Range(1,3);
 				// The "<= i+2" and ">= i-2" bounds keep only neighbours at distance 1 or 2.
 				// fwd_or_rev decides whether forward or backward is tried first at each distance.
@@ -274,8 +274,8 @@ public class Game : MonoBehaviour {
 						// Every engine except Train3_new gets its pantograph arms raised to fixed
 						// angles.
 						if(train.transform.GetChild(0).gameObject.name != "Train3_new(Clone)"){
-							panthograph21 = (GameObject)train.transform.GetChild(0).transform.FindChild("pantograph1").transform.FindChild("pantograph-01").gameObject;
-							panthograph22 = (GameObject)train.transform.GetChild(0).transform.FindChild("pantograph1").transform.FindChild("pantograph-02").gameObject;
+							panthograph21 = train.transform.GetChild(0).transform.FindChild("pantograph1").transform.FindChild("pantograph-01").gameObject;
+							panthograph22 = train.transform.GetChild(0).transform.FindChild("pantograph1").transform.FindChild("pantograph-02").gameObject;
 							panthograph21.transform.localEulerAngles = new Vector3(359,panthograph21.transform.localEulerAngles.y,panthograph21.transform.localEulerAngles.z);
 							panthograph22.transform.localEulerAngles = new Vector3(294,panthograph22.transform.localEulerAngles.y,panthograph22.transform.localEulerAngles.z);
 							panthograph22.transform.localPosition = new Vector3(panthograph22.transform.localPosition.x,1.715f,panthograph22.transform.localPosition.z);

@@ -80,16 +80,15 @@ public class Gameinstantiator : MonoBehaviour {
 		GameScript.transform.parent = Game.GameScene.transform;
 		yield return null;
 
-		GameObject tempCrashManager = GameObject.Find("CrashManager");
-		Game.crashManager = tempCrashManager.GetComponent<CrashManager>();
+		Game.crashManager = GameObject.Find("CrashManager").GetComponent<CrashManager>();
 		
 		// Per-level assets are loaded from the Resources folder "Asset" followed by Menu.level.
 		GameObject tempWeatherInitialiser = (GameObject)Instantiate(Resources.Load("Asset"+Menu.level+"/WeatherInitialiser"));
 		tempWeatherInitialiser.transform.parent = Game.GameScene.transform;
 		Game.weatherInitialiser = tempWeatherInitialiser.GetComponent<WeatherInitialiser>();
 		
-		GameObject uisoundobject = (GameObject)Instantiate(Resources.Load("Asset"+Menu.level+"/UISoundObject"));
-		GameObject maincam = (GameObject)Instantiate(Resources.Load("Asset"+Menu.level+"/Main Camera"));
+		Instantiate(Resources.Load("Asset"+Menu.level+"/UISoundObject"));
+		Instantiate(Resources.Load("Asset"+Menu.level+"/Main Camera"));
 		GameObject mainsky = (GameObject)Instantiate(Resources.Load("Asset"+Menu.level+"/Sky"));
 		mainsky.transform.parent = Game.GameScene.transform;
 		yield return new WaitForSeconds(1.0f);

@@ -293,8 +293,6 @@ public class TrainManager : MonoBehaviour {
 	public GameObject indianTrainGeneratingOnepoint(int train_id, int[] compartment_id, int no_of_compartments, TrackItem tempstation,GameObject trains)
 	{
 		GameObject train , staycam, headlight,total_car;
-		Vector3 v2, v1;
-		GameObject light;
 		float initial_position = 0f;
 		GameObject train_engine,compartment;
 		// Holds one extra slot for the closing tail coach. Here coaches share markers: coach k's
@@ -345,11 +343,7 @@ public class TrainManager : MonoBehaviour {
 		staycam = train.transform.FindChild ("cabinlight").gameObject;
 
 		headlight = train.transform.FindChild ("headlight").gameObject;
-		light = train.transform.FindChild ("outviewlight").gameObject;
 		total_car = train.transform.FindChild ("UltralightBeam").gameObject;
-		v1 = light.transform.localPosition;
-		v2 = headlight.transform.localPosition;
-        headlight.transform.localPosition = v2;
 
         
 			 
