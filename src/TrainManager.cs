@@ -182,56 +182,55 @@ public class TrainManager : MonoBehaviour {
 	{
 		position.Clear();
 		value_difference.Clear();
-		TrackItem tempT = t;
 		// Next items are flushed before reversing so stale lookahead does not outlive the
 		// direction change.
 		t.GetComponent<TrainController> ().FlushNextTrackItems ();
 		// Also refills position and value_difference by walking the chain to the tail.
-		TrackItem last_tempt = FindlastItem (t);
+		TrackItem last_item = FindlastItem (t);
 
 		// TO MAINTAIN TRAIN IN SAME TRACKLINE , EXCHANGING FINAL POSITION OF THE TRAIN SET:
 		
 		Direction direction;
 		float last_position;
-		int deter = 0;
-		last_position = last_tempt.GetComponent<SplineWalkerDistance> ().Distance;
+		int direction_sign = 0;
+		last_position = last_item.GetComponent<SplineWalkerDistance> ().Distance;
 		
-		direction = tempT.GetComponent<TrainController> ().direction;
-		// deter is the new travel sign. Later cars are placed on the opposite side of the new
-		// head, so the train keeps its own stretch of track.
+		direction = t.GetComponent<TrainController> ().direction;
+		// direction_sign is the new travel sign. Later cars are placed on the opposite side of the
+		// new head, so the train keeps its own stretch of track.
 		if (direction == Direction.forward) {
-			tempT.GetComponent<TrainController> ().direction = Direction.backward;
-			deter = -1;
+			t.GetComponent<TrainController> ().direction = Direction.backward;
+			direction_sign = -1;
 		} else if (direction == Direction.backward) {
-			tempT.GetComponent<TrainController> ().direction = Direction.forward;
-			deter = 1;
+			t.GetComponent<TrainController> ().direction = Direction.forward;
+			direction_sign = 1;
 		}
 		
 		// The head jumps to where the tail was. Remove and re-add lets the track manager reindex
 		// it at its new position.
-		tempT.GetComponent<SplineWalkerDistance> ().Distance = last_position;
-		tempT.track_position = last_position;
-		GameController.trackManager.removeTrackItem(tempT);
-		GameController.trackManager.AddTrackItem(tempT);
+		t.GetComponent<SplineWalkerDistance> ().Distance = last_position;
+		t.track_position = last_position;
+		GameController.trackManager.removeTrackItem(t);
+		GameController.trackManager.AddTrackItem(t);
 		
 		for (int i=0; i<position.Count; i++)
 		{
 			if(i==0)
 			{
-				position[i].GetComponent<CompartmentController>().direction=tempT.GetComponent<TrainController>().direction;
+				position[i].GetComponent<CompartmentController>().direction=t.GetComponent<TrainController>().direction;
 				// Uses the first gap, engine to first marker; if the old tail was at 100 going
 				// forward and the gap is 16, the marker goes to 116.
-				position[i].GetComponent<SplineWalkerDistance>().Distance =last_position - value_difference[i]*deter;
-				position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i]*deter;
+				position[i].GetComponent<SplineWalkerDistance>().Distance =last_position - value_difference[i]*direction_sign;
+				position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i]*direction_sign;
 							
 				position[i].track_position = position[i].GetComponent<CompartmentController>().current_position;
 			}
 			else if(i<position.Count)
 			{
-				position[i].GetComponent<CompartmentController>().direction=tempT.GetComponent<TrainController>().direction;
+				position[i].GetComponent<CompartmentController>().direction=t.GetComponent<TrainController>().direction;
 				// Each car is spaced from the one just placed, so the relative gaps from spawn are
 				// kept in mirror order.
-				position[i].GetComponent<SplineWalkerDistance>().Distance =position[i-1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i]*deter;
+				position[i].GetComponent<SplineWalkerDistance>().Distance =position[i-1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i]*direction_sign;
 				position[i].track_position = position[i].GetComponent<SplineWalkerDistance>().Distance;
 			}
 			
@@ -292,7 +291,7 @@ public class TrainManager : MonoBehaviour {
 	
 	public GameObject indianTrainGeneratingOnepoint(int train_id, int[] compartment_id, int no_of_compartments, TrackItem tempstation,GameObject trains)
 	{
-		GameObject train , staycam, headlight,total_car;
+		GameObject train , cabinLight, headlight,ultralightBeam;
 		float initial_position = 0f;
 		GameObject train_engine,compartment;
 		// Holds one extra slot for the closing tail coach. Here coaches share markers: coach k's
@@ -340,17 +339,17 @@ public class TrainManager : MonoBehaviour {
 			initial_position -= 2f;// 2f = headertoheader
 	    }
 		train = (GameObject)Instantiate (mytrainspawner.indian_train_engines [train_id]);
-		staycam = train.transform.FindChild ("cabinlight").gameObject;
+		cabinLight = train.transform.FindChild ("cabinlight").gameObject;
 
 		headlight = train.transform.FindChild ("headlight").gameObject;
-		total_car = train.transform.FindChild ("UltralightBeam").gameObject;
+		ultralightBeam = train.transform.FindChild ("UltralightBeam").gameObject;
 
         
 			 
-        staycam.gameObject.SetActive(false);
+        cabinLight.gameObject.SetActive(false);
 		// The lights are left on only when Game.gameData.time equals 4.
 		if (Game.gameData.time != 4) {
-			total_car.gameObject.SetActive (false);
+			ultralightBeam.gameObject.SetActive (false);
 			headlight.gameObject.SetActive (false);
 			
 		}
@@ -453,46 +452,45 @@ public class TrainManager : MonoBehaviour {
 	{
 		position.Clear();
 		value_difference.Clear();
-		TrackItem tempT=t;
 		t.GetComponent<TrainController> ().FlushNextTrackItems();
-		TrackItem last_tempt = FindlastItem (t);
+		TrackItem last_item = FindlastItem (t);
 
 		// TO MAINTAIN TRAIN IN SAME TRACKLINE , EXCHANGING FINAL POSITION OF THE TRAIN SET:
 
 		Direction direction;
 		float last_position;
-		int deter = 0;
-		last_position = last_tempt.GetComponent<SplineWalkerDistance> ().Distance;
+		int direction_sign = 0;
+		last_position = last_item.GetComponent<SplineWalkerDistance> ().Distance;
 		
-		direction = tempT.GetComponent<TrainController> ().direction;
+		direction = t.GetComponent<TrainController> ().direction;
 
 		if (direction == Direction.forward) {
-			tempT.GetComponent<TrainController> ().direction = Direction.backward;
-			deter = -1;
+			t.GetComponent<TrainController> ().direction = Direction.backward;
+			direction_sign = -1;
 		} else if (direction == Direction.backward) {
-			tempT.GetComponent<TrainController> ().direction = Direction.forward;
-			deter = 1;
+			t.GetComponent<TrainController> ().direction = Direction.forward;
+			direction_sign = 1;
 		}
 		
-		tempT.GetComponent<SplineWalkerDistance> ().Distance = last_position;
-		tempT.track_position = last_position;
-		GameController.trackManager.removeTrackItem(tempT);
-		GameController.trackManager.AddTrackItem(tempT);
+		t.GetComponent<SplineWalkerDistance> ().Distance = last_position;
+		t.track_position = last_position;
+		GameController.trackManager.removeTrackItem(t);
+		GameController.trackManager.AddTrackItem(t);
 		
 		for (int i=0; i<position.Count; i++)
 		{
 			if(i==0)
 			{
-				position[i].GetComponent<CompartmentController>().direction=tempT.GetComponent<TrainController>().direction;
-				position[i].GetComponent<SplineWalkerDistance>().Distance =last_position - value_difference[i]*deter;
-				position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i]*deter;
+				position[i].GetComponent<CompartmentController>().direction=t.GetComponent<TrainController>().direction;
+				position[i].GetComponent<SplineWalkerDistance>().Distance =last_position - value_difference[i]*direction_sign;
+				position[i].GetComponent<CompartmentController>().current_position = last_position - value_difference[i]*direction_sign;
 							
 				position[i].track_position = position[i].GetComponent<CompartmentController>().current_position;
 			}
 			else if(i<position.Count)
 			{
-				position[i].GetComponent<CompartmentController>().direction=tempT.GetComponent<TrainController>().direction;
-				position[i].GetComponent<SplineWalkerDistance>().Distance =position[i-1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i]*deter;
+				position[i].GetComponent<CompartmentController>().direction=t.GetComponent<TrainController>().direction;
+				position[i].GetComponent<SplineWalkerDistance>().Distance =position[i-1].GetComponent<SplineWalkerDistance>().Distance - value_difference[i]*direction_sign;
 				position[i].track_position = position[i].GetComponent<SplineWalkerDistance>().Distance;
 			}
 						
