@@ -384,36 +384,36 @@ public class AITrainManager : MonoBehaviour
         This function walks recursively through the items of a train
         and records the initial distance between each pair of connected items
     */
-    public TrackItem RetakingAITrainPosition(TrackItem player)
+    public TrackItem RetakingAITrainPosition(TrackItem item)
     {
         float offset = 0;
 
-        if (player.trackItemType == TrackItemType.Train)
+        if (item.trackItemType == TrackItemType.Train)
         {
-            if (player.GetComponent<TrainController>().connected_items[1] != null)
+            if (item.GetComponent<TrainController>().connected_items[1] != null)
             {
-                offset = player.gameObject.GetComponent<SplineWalkerDistance>().InitialDistance - player.gameObject.GetComponent<TrainController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
+                offset = item.gameObject.GetComponent<SplineWalkerDistance>().InitialDistance - item.gameObject.GetComponent<TrainController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
                 Realignning_pos.Add(Mathf.Abs(offset));
-                player = player.GetComponent<TrainController>().connected_items[1];
-                return RetakingAITrainPosition(player);
+                item = item.GetComponent<TrainController>().connected_items[1];
+                return RetakingAITrainPosition(item);
             }
             else
             {
-                return player;
+                return item;
             }
         }
-        else if (player.trackItemType == TrackItemType.Compartment)
+        else if (item.trackItemType == TrackItemType.Compartment)
         {
-            if (player.GetComponent<CompartmentController>().connected_items[1] != null)
+            if (item.GetComponent<CompartmentController>().connected_items[1] != null)
             {
-                offset = player.GetComponent<CompartmentController>().GetComponent<SplineWalkerDistance>().InitialDistance - player.GetComponent<CompartmentController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
+                offset = item.GetComponent<CompartmentController>().GetComponent<SplineWalkerDistance>().InitialDistance - item.GetComponent<CompartmentController>().connected_items[1].GetComponent<SplineWalkerDistance>().InitialDistance;
                 Realignning_pos.Add(Mathf.Abs(offset));
-                player = player.GetComponent<CompartmentController>().connected_items[1];
-                return RetakingAITrainPosition(player);
+                item = item.GetComponent<CompartmentController>().connected_items[1];
+                return RetakingAITrainPosition(item);
             }
             else
             {
-                return player;
+                return item;
             }
 
         }
@@ -447,17 +447,17 @@ public class AITrainManager : MonoBehaviour
     /// This counter is static, so it is shared by all AI trains; it is reset only when it equals
     /// this train's spacing count.
     /// </summary>
-    public static int rounding = 0;
+    public static int realign_index = 0;
     /*
         This function is called to make curve trains to follow the curves otherwise the train items pulls each other after detecting a curvy spline
     */
-    public TrackItem ReassigningPosition(TrackItem _player)
+    public TrackItem ReassigningPosition(TrackItem _item)
     {
-        // A previous walk that completed leaves rounding at the count; it is reset here before the
-        // next walk.
-        if (rounding == Realignning_pos.Count)
+        // A previous walk that completed leaves realign_index at the count; it is reset here before
+        // the next walk.
+        if (realign_index == Realignning_pos.Count)
         {
-            rounding = 0;
+            realign_index = 0;
         }
 
         int dir = 0;
@@ -470,42 +470,42 @@ public class AITrainManager : MonoBehaviour
             dir = -1;
         }
 
-        if (_player.trackItemType == TrackItemType.Train)
+        if (_item.trackItemType == TrackItemType.Train)
         {
-            if (rounding < Realignning_pos.Count)
+            if (realign_index < Realignning_pos.Count)
             {
-                if (_player.GetComponent<TrainController>().connected_items[1] != null)
+                if (_item.GetComponent<TrainController>().connected_items[1] != null)
                 {
-                    _player.GetComponent<TrainController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance = _player.GetComponent<SplineWalkerDistance>().Distance - Realignning_pos[rounding] * dir;
+                    _item.GetComponent<TrainController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance = _item.GetComponent<SplineWalkerDistance>().Distance - Realignning_pos[realign_index] * dir;
                     // The compartment's own position is kept in step with its walker distance so
                     // its track checks use the new value.
-                    _player.GetComponent<TrainController>().connected_items[1].gameObject.GetComponent<CompartmentController>().current_position = _player.GetComponent<TrainController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance;
-                    _player = _player.GetComponent<TrainController>().connected_items[1];
-                    rounding++;
-                    return ReassigningPosition(_player);
+                    _item.GetComponent<TrainController>().connected_items[1].gameObject.GetComponent<CompartmentController>().current_position = _item.GetComponent<TrainController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance;
+                    _item = _item.GetComponent<TrainController>().connected_items[1];
+                    realign_index++;
+                    return ReassigningPosition(_item);
 
                 }
                 else
                 {
-                    return _player;
+                    return _item;
                 }
             }
         }
-        else if (_player.trackItemType == TrackItemType.Compartment)
+        else if (_item.trackItemType == TrackItemType.Compartment)
         {
-            if (rounding < Realignning_pos.Count)
+            if (realign_index < Realignning_pos.Count)
             {
-                if (_player.GetComponent<CompartmentController>().connected_items[1] != null)
+                if (_item.GetComponent<CompartmentController>().connected_items[1] != null)
                 {
-                    _player.GetComponent<CompartmentController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance = _player.GetComponent<SplineWalkerDistance>().Distance - Realignning_pos[rounding] * dir;
-                    _player.GetComponent<CompartmentController>().connected_items[1].gameObject.GetComponent<CompartmentController>().current_position = _player.GetComponent<CompartmentController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance;
-                    _player = _player.GetComponent<CompartmentController>().connected_items[1];
-                    rounding++;
-                    return ReassigningPosition(_player);
+                    _item.GetComponent<CompartmentController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance = _item.GetComponent<SplineWalkerDistance>().Distance - Realignning_pos[realign_index] * dir;
+                    _item.GetComponent<CompartmentController>().connected_items[1].gameObject.GetComponent<CompartmentController>().current_position = _item.GetComponent<CompartmentController>().connected_items[1].gameObject.GetComponent<SplineWalkerDistance>().Distance;
+                    _item = _item.GetComponent<CompartmentController>().connected_items[1];
+                    realign_index++;
+                    return ReassigningPosition(_item);
                 }
                 else
                 {
-                    return _player;
+                    return _item;
                 }
 
             }
