@@ -42,11 +42,11 @@ public class Gameinstantiator : MonoBehaviour {
 				yield return null;
 			}
 		}
-		GameObject[] Low_data_length = GameObject.FindGameObjectsWithTag("static");
+		GameObject[] static_objects = GameObject.FindGameObjectsWithTag("static");
 		// Each combine gets a frame of its own to spread the load.
-		for(int i =0;i<Low_data_length.Length;i++){
-			Low_data_length[i].gameObject.isStatic = true;
-			StaticBatchingUtility.Combine(Low_data_length[i].gameObject);
+		for(int i =0;i<static_objects.Length;i++){
+			static_objects[i].gameObject.isStatic = true;
+			StaticBatchingUtility.Combine(static_objects[i].gameObject);
 			yield return null;
 		}
 
